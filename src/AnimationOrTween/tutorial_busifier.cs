@@ -1,0 +1,46 @@
+namespace AnimationOrTween
+{
+	public enum Trigger
+	{
+		OnClick,
+		OnHover,
+		OnPress,
+		OnHoverTrue,
+		OnHoverFalse,
+		OnPressTrue,
+		OnPressFalse,
+		OnActivate,
+		OnActivateTrue,
+		OnActivateFalse,
+		OnDoubleClick,
+		OnSelect,
+		OnSelectTrue,
+		OnSelectFalse,
+	}
+	
+	/// <summary>
+	/// Signed values, so a direction can be multiplied into progress.
+	/// </summary>
+	public enum Direction
+	{
+		Reverse  = -1,
+		Toggle   =  0,
+		Forward  =  1,
+	}
+	
+	public enum EnableCondition
+	{
+		DoNothing = 0,
+		EnableThenPlay,
+	}
+	
+	/// <summary>
+	/// Sign matches Direction: -1 disables after reverse, 1 after forward.
+	/// </summary>
+	public enum DisableCondition
+	{
+		DisableAfterReverse = -1,
+		DoNotDisable = 0,
+		DisableAfterForward = 1,
+	}
+}

@@ -1,0 +1,16 @@
+/// <summary>
+/// Lifecycle states of an enemy.
+/// </summary>
+public enum enemy_state_enum
+{
+	queued,
+	spawning,
+	idle,
+	attacking,
+	stunned,
+	hurt,
+	grapple_ready,
+	grappling,
+	dying,
+	dead
+}

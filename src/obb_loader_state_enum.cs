@@ -1,0 +1,10 @@
+/// <summary>
+/// Stages of the obb loader.
+/// </summary>
+public enum obb_loader_state_enum
+{
+	initializing,
+	fetching,
+	loading,
+	starting,
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Outcome of the Steel minigame.
+/// </summary>
+public enum steel_minigame_result_enum
+{
+	lose,
+	win,
+	perfect,
+}
