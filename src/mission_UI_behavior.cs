@@ -1,6 +1,5 @@
 using UnityEngine;
 
-public enum swipe_direction_enum {none, up, down, left, right}
 public class mission_UI_behavior : MonoBehaviour {
 	public Camera ui_camera;
 	public swipe_catcher_behavior swipe_catcher;

@@ -1,0 +1,332 @@
+// Engine stand-in (UnityEngine): the built-in components and assets src/ uses. Animation keeps its
+// states' time; the rest hold and report what is set (nothing is drawn or heard).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+
+	/// <summary>A clip: art is not shipped, so a clip is its name and length.</summary>
+	[Serializable]
+	public class AnimationClip : Object
+	{
+		public float length;
+		public AnimationClip() { }
+		public AnimationClip(string name, float length) { this.name = name; this.length = length; }
+	}
+
+	[Serializable]
+	public class AnimationState
+	{
+		public string name;
+		public float length;
+		public float time;
+		public float speed = 1;
+		public int layer;
+		public float weight;
+		public bool enabled;
+		public WrapMode wrapMode = WrapMode.Default;
+		public float normalizedTime
+		{
+			get { return length > 0 ? time / length : 0; }
+			set { time = value * length; }
+		}
+		public void AddMixingTransform(Transform mix) { }
+		public void AddMixingTransform(Transform mix, bool recursive) { }
+	}
+
+	public class Animation : Behaviour, IEnumerable
+	{
+		[SerializeField] internal List<AnimationState> states = new List<AnimationState>();
+		public WrapMode wrapMode = WrapMode.Default;
+		public AnimationClip clip;
+		public bool playAutomatically = true;
+
+		public AnimationState this[string name]
+		{
+			get
+			{
+				foreach (AnimationState s in states)
+					if (s.name == name)
+						return s;
+				return null;
+			}
+		}
+		public IEnumerator GetEnumerator() { return states.GetEnumerator(); }
+
+		/// <summary>Host: gives the object a clip of that length.</summary>
+		public AnimationState add_clip(string name, float length)
+		{
+			AnimationState s = this[name];
+			if (s == null)
+			{
+				s = new AnimationState { name = name };
+				states.Add(s);
+			}
+			s.length = length;
+			return s;
+		}
+		public void AddClip(AnimationClip clip, string name) { add_clip(name, clip ? clip.length : 0); }
+
+		public bool isPlaying { get { return states.Exists(s => s.enabled); } }
+		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
+
+		public bool Play() { return clip ? Play(clip.name) : states.Count > 0 && Play(states[0].name); }
+		public bool Play(string name)
+		{
+			AnimationState s = this[name];
+			if (s == null)
+				return false;
+			foreach (AnimationState other in states)
+				if (other != s && other.layer == s.layer)
+					stop(other);
+			if (!s.enabled)
+				s.time = s.speed < 0 ? s.length : 0;
+			s.enabled = true;
+			s.weight = 1;
+			return true;
+		}
+		public bool Play(string name, PlayMode mode) { return Play(name); }
+		public void CrossFade(string name) { Play(name); }
+		public void CrossFade(string name, float fade_length) { Play(name); }
+		public void CrossFade(string name, float fade_length, PlayMode mode) { Play(name); }
+		public void Blend(string name) { Play(name); }
+		public void Stop() { foreach (AnimationState s in states) stop(s); }
+		public void Stop(string name) { AnimationState s = this[name]; if (s != null) stop(s); }
+		public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0; }
+		public void Sample() { }
+		static void stop(AnimationState s) { s.enabled = false; s.time = 0; s.weight = 0; }
+
+		internal void advance(float delta)
+		{
+			if (!enabled)
+				return;
+			foreach (AnimationState s in states)
+			{
+				if (!s.enabled)
+					continue;
+				s.time += delta * s.speed;
+				WrapMode mode = s.wrapMode == WrapMode.Default ? wrapMode : s.wrapMode;
+				bool past = s.speed >= 0 ? s.time >= s.length : s.time <= 0;
+				if (!past)
+					continue;
+				if (mode == WrapMode.Loop || mode == WrapMode.PingPong)
+					s.time = s.length > 0 ? Mathf.Repeat(s.time, s.length) : 0;
+				else if (mode == WrapMode.ClampForever)
+					s.time = Mathf.Clamp(s.time, 0, s.length);
+				else
+					stop(s);
+			}
+		}
+	}
+
+	public enum PlayMode { StopSameLayer, StopAll }
+
+	[Serializable]
+	public class Keyframe
+	{
+		public float time;
+		public float value;
+		public Keyframe() { }
+		public Keyframe(float time, float value) { this.time = time; this.value = value; }
+	}
+
+	/// <summary>A curve through its keys, linear between them.</summary>
+	[Serializable]
+	public class AnimationCurve
+	{
+		public Keyframe[] keys = new Keyframe[0];
+		public AnimationCurve() { }
+		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+		public float Evaluate(float time)
+		{
+			if (keys.Length == 0)
+				return 0;
+			if (time <= keys[0].time)
+				return keys[0].value;
+			for (int i = 1; i < keys.Length; i++)
+				if (time <= keys[i].time)
+				{
+					Keyframe a = keys[i - 1], b = keys[i];
+					return Mathf.Lerp(a.value, b.value, b.time == a.time ? 1 : (time - a.time) / (b.time - a.time));
+				}
+			return keys[keys.Length - 1].value;
+		}
+	}
+
+	public class AudioClip : Object
+	{
+		public float length;
+		public AudioClip() { }
+		public AudioClip(string name, float length) { this.name = name; this.length = length; }
+	}
+
+	public enum AudioRolloffMode { Logarithmic, Linear, Custom }
+
+	/// <summary>Plays nothing audible: it keeps its clip, its settings and what it was asked to play.</summary>
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip;
+		public float volume = 1;
+		public float pitch = 1;
+		public bool mute;
+		public bool loop;
+		public bool playOnAwake = true;
+		public float maxDistance = 500;
+		public float minDistance = 1;
+		public AudioRolloffMode rolloffMode;
+		/// <summary>What was played, one-shots included, for the host to read.</summary>
+		public List<AudioClip> played = new List<AudioClip>();
+		float _started = -1;
+
+		public bool isPlaying
+		{
+			get { return _started >= 0 && clip && (loop || Time.time - _started < clip.length); }
+		}
+		public float time { get { return _started >= 0 ? Time.time - _started : 0; } }
+		public void Play() { _started = Time.time; played.Add(clip); }
+		public void Play(ulong delay) { Play(); }
+		public void Stop() { _started = -1; }
+		public void Pause() { _started = -1; }
+		public void PlayOneShot(AudioClip c) { played.Add(c); }
+		public void PlayOneShot(AudioClip c, float volume_scale) { played.Add(c); }
+	}
+
+	public class ParticleSystem : Component
+	{
+		public float duration = 1;
+		public bool loop;
+		float _started = -1;
+		public bool isPlaying { get { return _started >= 0 && (loop || Time.time - _started < duration); } }
+		public void Play() { _started = Time.time; }
+		public void Play(bool with_children) { Play(); }
+		public void Stop() { _started = -1; }
+		public void Stop(bool with_children) { Stop(); }
+		public void Clear() { }
+		public void Clear(bool with_children) { }
+		public bool IsAlive() { return isPlaying; }
+		public bool IsAlive(bool with_children) { return isPlaying; }
+		public void Emit(int count) { }
+	}
+
+	public class Material : Object
+	{
+		Dictionary<string, Color> _colors = new Dictionary<string, Color>();
+		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+		public void SetColor(string property, Color value) { _colors[property] = value; }
+		public Color GetColor(string property) { Color c; return _colors.TryGetValue(property, out c) ? c : Color.white; }
+		public void SetFloat(string property, float value) { }
+	}
+
+	public class Renderer : Component
+	{
+		public bool enabled = true;
+		public Material[] materials = new Material[] { new Material() };
+		public Material material { get { return materials[0]; } set { materials[0] = value; } }
+		public Material sharedMaterial { get { return materials[0]; } set { materials[0] = value; } }
+	}
+
+	public class MeshRenderer : Renderer { }
+
+	public class LineRenderer : Renderer
+	{
+		public List<Vector3> points = new List<Vector3>();
+		public void SetVertexCount(int count)
+		{
+			while (points.Count < count) points.Add(Vector3.zero);
+			if (points.Count > count) points.RemoveRange(count, points.Count - count);
+		}
+		public void SetPosition(int index, Vector3 position) { if (index >= points.Count) SetVertexCount(index + 1); points[index] = position; }
+		public void SetWidth(float start, float end) { }
+		public void SetColors(Color start, Color end) { }
+	}
+
+	public class Collider : Component
+	{
+		public bool enabled = true;
+		public bool isTrigger;
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 size = Vector3.one;
+		public Vector3 center;
+	}
+
+	/// <summary>Draws nothing; points map to the screen as a plain scale about the camera.</summary>
+	public class Camera : Behaviour
+	{
+		public Color backgroundColor;
+		public float fieldOfView = 60;
+		public float orthographicSize = 1;
+		public bool orthographic;
+		public static Camera main
+		{
+			get { return (Camera)Object.FindObjectOfType(typeof(Camera)); }
+		}
+		public Vector3 WorldToScreenPoint(Vector3 p)
+		{
+			Vector3 local = transform.InverseTransformPoint(p);
+			return new Vector3(Screen.width / 2f + local.x * 100f, Screen.height / 2f + local.y * 100f, local.z);
+		}
+		public Vector3 ScreenToWorldPoint(Vector3 p)
+		{
+			return transform.TransformPoint(new Vector3((p.x - Screen.width / 2f) / 100f, (p.y - Screen.height / 2f) / 100f, p.z));
+		}
+	}
+
+	public class TextAsset : Object
+	{
+		public string text = "";
+		public TextAsset() { }
+		public TextAsset(string name, string text) { this.name = name; this.text = text; }
+		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
+	}
+
+	/// <summary>A request for a local file: done at once, with an error when the file isn't there.</summary>
+	public class WWW : IDisposable
+	{
+		public string url;
+		public string error;
+		public bool isDone = true;
+		public float progress = 1;
+		public WWW(string url)
+		{
+			this.url = url;
+			string path = url.StartsWith("file://") ? url.Substring(7) : url;
+			if (!System.IO.File.Exists(path))
+				error = "couldn't open " + url;
+		}
+		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
+		public void Dispose() { }
+	}
+
+	/// <summary>No Java runtime: statics and calls answer from the values the host sets, by member name.</summary>
+	public class AndroidJavaObject : IDisposable
+	{
+		public static Dictionary<string, object> values = new Dictionary<string, object>();
+		public string class_name;
+		public AndroidJavaObject(string class_name, params object[] args) { this.class_name = class_name; }
+		static T answer<T>(string member)
+		{
+			object v;
+			if (typeof(T) == typeof(AndroidJavaObject) && !values.ContainsKey(member))
+				return (T)(object)new AndroidJavaObject(member);
+			return values.TryGetValue(member, out v) ? (T)v : default(T);
+		}
+		public T GetStatic<T>(string field) { return answer<T>(field); }
+		public T Get<T>(string field) { return answer<T>(field); }
+		public T Call<T>(string method, params object[] args) { return answer<T>(method); }
+		public void Call(string method, params object[] args) { }
+		public T CallStatic<T>(string method, params object[] args) { return answer<T>(method); }
+		public void CallStatic(string method, params object[] args) { }
+		public void Dispose() { }
+	}
+
+	public class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string class_name) : base(class_name) { }
+	}
+}
