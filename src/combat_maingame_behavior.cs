@@ -153,7 +153,7 @@ public class combat_maingame_behavior : mission_section_behavior
 		if(max.moving || _state != section_state_enum.running) return;
 		// Taps are only taken while max is ready, hurt or pulsing. A tap during an attack, grapple
 		// or throw does nothing.
-		if(max.state != max_combat_state_enum.ready && max.state != max_combat_state_enum.hurt && max.state != max_combat_state_enum.pulse) return;
+		if(max.state != max_combat_state_enum.idle && max.state != max_combat_state_enum.hurt && max.state != max_combat_state_enum.pulse) return;
 		if(max.current_node != n.number){
 			// The second argument is true only when max leaves a node that has an enemy and moves
 			// to a node that has none.
@@ -469,7 +469,7 @@ public class combat_maingame_behavior : mission_section_behavior
 	
 	void check_turbo_pulse()
 	{
-		if( max.moving || max.state != max_combat_state_enum.ready ) return;
+		if( max.moving || max.state != max_combat_state_enum.idle ) return;
 		// Element 0 of turbo_fill is the pulse meter; it must be full (1.0) before a pulse can
 		// fire.
 		if(globals.mission_UI.turbo_button_panel.turbo_pulse_button.pressed && globals.turbo_fill[0] >= 1.0f){
@@ -719,8 +719,8 @@ public class combat_maingame_behavior : mission_section_behavior
 	
 	void auto_attack_check()
 	{
-		if(max.moving || max.mode != max_combat_mode_enum.standard) return;
-		if(max.state != max_combat_state_enum.ready && max.state != max_combat_state_enum.pulse ) return;
+		if(max.moving || max.mode != max_combat_mode_enum.normal) return;
+		if(max.state != max_combat_state_enum.idle && max.state != max_combat_state_enum.pulse ) return;
 		if(grapple_in_progress()) return;
 		
 		if(_max_attack_countdown > 0f){
@@ -801,7 +801,7 @@ public class combat_maingame_behavior : mission_section_behavior
 		if(enemies_remaining() < 1 && touchables.Count == 0)
 		{
 			UI_mode = combat_UI_mode_enum.none;
-			if(_state != section_state_enum.win && !max.moving && !max.transforming && max.mode == max_combat_mode_enum.standard){
+			if(_state != section_state_enum.win && !max.moving && !max.transforming && max.mode == max_combat_mode_enum.normal){
 				end_section();
 				if(solo_steel.active && solo_steel.hack_point){
 					solo_steel.end_hack();

@@ -20,7 +20,7 @@ public class dredd_flying_max_behavior : MonoBehaviour
 				globals.combat_maingame.max.strength_model.animation.Stop();
 				_moved_max = true;
 			}
-			else if(globals.combat_maingame.max.mode == max_mode_enum.strength)
+			else if(globals.combat_maingame.max.mode == max_combat_mode_enum.strength)
 			{
 				globals.mission_camera.start_changing_focus(camera_pos, 1.0f);
 				animation.Play();

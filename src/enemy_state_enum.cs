@@ -12,5 +12,7 @@ public enum enemy_state_enum
 	grapple_ready,
 	grappling,
 	dying,
-	dead
+	dead,
+	inactive,
+	invisible_to_enemies,
 }

@@ -18,7 +18,7 @@ public class iap_data_class {
   
   public iap_data_class( string pid, string icon, int v ) {
     // Product ids are lowercased on every platform other than iOS.
-    if ( globals.platform == runtimePlatform.ios ) {
+    if ( globals.platform == platform_enum.ios ) {
       product_id = pid;
     } else {
       product_id = pid.ToLower();      

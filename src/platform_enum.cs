@@ -6,4 +6,5 @@ public enum platform_enum
 	ios,
 	android_play,
 	android_amazon,
+	android_generic,
 }

@@ -104,7 +104,7 @@ public class robro_minigame_behavior : MonoBehaviour
 		// but short of perfect adds 1.
 		if( _wins == max_tries )
 		{
-			globals.store_item[(int)store_item_type_enum.consumable_continue].level += 3;	//0-2 while 1-3 are displayed, so this effectively adds 3
+			globals.store_item[store_item_type_enum.consumable_continue].level += 3;	//0-2 while 1-3 are displayed, so this effectively adds 3
 			globals.max_shielded = true;
 			steel.play_minigame_result_anim( steel_minigame_result_enum.perfect );
 			steel.main_menu.dialogue_panel.text = Localization.instance.Get( "dialogue robro perfect" );
@@ -113,7 +113,7 @@ public class robro_minigame_behavior : MonoBehaviour
 		}
 		else if( _wins >= min_wins )
 		{
-			globals.store_item[(int)store_item_type_enum.consumable_continue].level++;
+			globals.store_item[store_item_type_enum.consumable_continue].level++;
 			globals.max_shielded = true;
 			steel.play_minigame_result_anim( steel_minigame_result_enum.win );
 			steel.main_menu.dialogue_panel.text = Localization.instance.Get( "dialogue robro win" );

@@ -33,6 +33,7 @@ namespace UnityEngine
 			get { return length > 0 ? time / length : 0; }
 			set { time = value * length; }
 		}
+		public static implicit operator bool(AnimationState s) { return s != null; }
 		public void AddMixingTransform(Transform mix) { }
 		public void AddMixingTransform(Transform mix, bool recursive) { }
 	}
@@ -275,6 +276,11 @@ namespace UnityEngine
 		{
 			return transform.TransformPoint(new Vector3((p.x - Screen.width / 2f) / 100f, (p.y - Screen.height / 2f) / 100f, p.z));
 		}
+	}
+
+	public class Skybox : Behaviour
+	{
+		public Material material;
 	}
 
 	public class TextAsset : Object
