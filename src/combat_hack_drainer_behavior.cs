@@ -76,7 +76,7 @@ public class combat_hack_drainer_behavior : combat_hackable_behavior {
     
         _spawn_index++;
         
-        if ( _spawn_index <= spawn_count ) {    
+        if ( _spawn_index < spawn_count ) {    
             Invoke("CollectCoins", collection_delay);
         }
     }

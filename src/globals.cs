@@ -328,12 +328,12 @@ public class globals
 			int total = 0;
 			for (int i = 0; i < mission.Length; i++) {
 				int score = load_high_score(i);
-				// A score above threshold 2 gives 3 stars, above threshold 1 gives 2, and any
-				// positive score gives 1. The total is reported as a fraction of 12, so 6 stars
-				// reports 0.5.
-				if (score > mission[i].score_threshold(2)) {
+				// A score above threshold 1 gives 3 stars, above threshold 0 gives 2, and any
+				// positive score gives 1, as the mission panel and results count them. The total
+				// is reported as a fraction of 12, so 6 stars reports 0.5.
+				if (score > mission[i].score_threshold(1)) {
 					total += 3;
-				} else if (score > mission[i].score_threshold(1)) {
+				} else if (score > mission[i].score_threshold(0)) {
 					total += 2;
 				} else if (score > 0) {
 					total += 1;
@@ -425,9 +425,9 @@ public class globals
 			get {
 				bool ret = false;
 				// The loop does not stop early; the result is true if any single item is
-				// affordable.
+				// affordable. A maxed item (price -1) can't be bought.
 				foreach (KeyValuePair<store_item_type_enum, store_item_class> pair in store_item) {
-					if (currency >= pair.Value.current_price) {
+					if (pair.Value.current_price >= 0 && currency >= pair.Value.current_price) {
 						ret = true;
 					}
 				}

@@ -65,8 +65,7 @@ public class initialize_behavior : splash_screen_behavior
 		//pass game settings to globals
 		globals.jukeboxes_complain = jukeboxesComplain;
         globals.using_test_buttons = using_test_buttons;
-        // This ignores the testing_IAP inspector field and always sets the handler's flag to true.
-        IAP_handler.testing_IAP = true;
+        IAP_handler.testing_IAP = testing_IAP;
 		
 		// The stinger jukebox is kept across scene loads and exposed through globals, so other
 		// scenes reach it there rather than holding their own copy.
@@ -82,6 +81,7 @@ public class initialize_behavior : splash_screen_behavior
 			globals.platform = platform_enum.android_amazon;
 			Instantiate(amazonIAP_manager_prefab);
 			Instantiate(gamecircle_manager_prefab);
+			gamecenter_handler.initialize();
 			
 			if (globals.device_model == "WFJWI")
 			{

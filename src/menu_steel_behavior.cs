@@ -116,7 +116,7 @@ public class menu_steel_behavior : MonoBehaviour {
 	}
 	
 	void Update() {
-		if(main_menu.current_camera_pos != main_menu_camera_pos_enum.steel) {
+		if(main_menu.current_camera_pos != main_menu_camera_pos_enum.home) {
 			button.active = false;
 			return;
 		}

@@ -27,5 +27,6 @@ class notification_handler {
 	
 	public static void clear()
 	{
+		EtceteraAndroid.cancelAllNotifications();
 	}
 }

@@ -68,6 +68,7 @@ public class strength_tilt_behavior : MonoBehaviour {
             target[i].held = 0;
             target[i].active = true;
             target[i].coin = i >= difficulty;
+            target[i].coin_value = _coin_value;
             t = i;
         }
         for (int i = t+1; i < target.Count; i++) target[i].active = false;

@@ -5,6 +5,7 @@ public class strength_tilt_target_behavior : MonoBehaviour {
     public UIFilledSprite held_sprite;
     public UISprite coin_sprite;
     public UISprite not_coin_sprite;
+    [HideInInspector] public int coin_value = globals.STRENGTH_TILT_COIN_VALUE;
 
     #region properties
     public bool active {
@@ -19,7 +20,7 @@ public class strength_tilt_target_behavior : MonoBehaviour {
             if (value >= 1) {
                 if (coin) {
                     globals.mission_UI.new_flying_coin_from_UI((Vector2)transform.position, true, 20);
-                    globals.change_currency(globals.STRENGTH_TILT_COIN_VALUE, true);
+                    globals.change_currency(coin_value, true);
                     globals.sound_master.play("SFX_UI_Collect_Copper_Canyon_Coin_Gold");
                 } else {
                     globals.sound_master.play("SFX_Grapple_Target_Pop");

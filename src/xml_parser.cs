@@ -18,10 +18,9 @@ public class xml_parser
     public static string tagName { get { return _tagName; } }
     public static string currentTag { get { return _isOpeningTag ? _tagName : string.Empty; } }
     /// <summary>
-    /// Setting a file does not rewind _idx; a second file is read from where the previous one
-    /// stopped.
+    /// Setting a file starts reading it from its beginning.
     /// </summary>
-    public static TextAsset file { set { _xmlString = value.text; } }
+    public static TextAsset file { set { _xmlString = value.text; _idx = 0; } }
  
     private static int IndexOf(char _c, int _i)
     {
