@@ -1,6 +1,8 @@
 // Test helpers: a fresh engine, fresh game statics and stand-ins for each test, and the scene
 // objects several jobs' scenes hold.
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -9,30 +11,37 @@ using Xunit;
 
 public abstract class engine_test : IDisposable
 {
+	static readonly Dictionary<FieldInfo, object> _initial = new Dictionary<FieldInfo, object>();
+
+	/// <summary>The statics as a new process has them, read before any test runs.</summary>
+	static engine_test()
+	{
+		foreach (Type marker in new Type[] { typeof(globals), typeof(Localization), typeof(GoogleIAB), typeof(GameObject) })
+			foreach (Type t in marker.Assembly.GetTypes())
+				if (!t.IsGenericTypeDefinition)
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						if (!f.IsLiteral && !f.IsInitOnly)
+							_initial[f] = f.GetValue(null);
+	}
+
 	protected engine_test()
 	{
 		host.reset();
-		reset_statics(typeof(globals).Assembly);
-		reset_statics(typeof(Localization).Assembly);
-		reset_statics(typeof(GoogleIAB).Assembly);
+		foreach (KeyValuePair<FieldInfo, object> pair in _initial)
+			pair.Key.SetValue(null, copy(pair.Value));
+		AndroidJavaObject.values["getPackageName"] = "com.game";
+	}
+
+	static object copy(object v)
+	{
+		if (v is Array)
+			return ((Array)v).Clone();
+		if (v != null && v.GetType().IsGenericType && (v is IList || v is IDictionary))
+			return Activator.CreateInstance(v.GetType(), v);
+		return v;
 	}
 
 	public void Dispose() { host.reset(); }
-
-	/// <summary>Every static field back to its initial value, as a new process has it.</summary>
-	static void reset_statics(Assembly assembly)
-	{
-		foreach (Type t in assembly.GetTypes())
-		{
-			if (t.IsGenericTypeDefinition)
-				continue;
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				if (!f.IsLiteral && !f.IsInitOnly)
-					f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-			if (t.TypeInitializer != null)
-				t.TypeInitializer.Invoke(null, null);
-		}
-	}
 
 	protected static void no_errors()
 	{
