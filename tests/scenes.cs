@@ -1,9 +1,98 @@
 // What the scenes hold, built as the engine would load them: GameObjects, their components and
 // inspector values. No game class of the tests' own.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 public static class scenes
 {
+	/// <summary>Scene objects that several others point at; one of each in a scene.</summary>
+	static readonly Type[] singletons = {
+		typeof(main_menu_behavior), typeof(mission_UI_behavior), typeof(mission_camera_behavior), typeof(combat_maingame_behavior),
+		typeof(rush_maingame_behavior), typeof(swipe_catcher_behavior), typeof(hack_meter_behavior), typeof(menu_steel_behavior),
+		typeof(robro_minigame_behavior), typeof(flight_section_behavior), typeof(sfx_jukebox_behavior),
+	};
+
+	/// <summary>What a script finds on its own object, through the shortcuts or GetComponent.</summary>
+	static readonly Dictionary<Type, Type[]> needs = new Dictionary<Type, Type[]> {
+		{ typeof(animated_model_behavior), new[] { typeof(Animation) } }, { typeof(combat_max_behavior), new[] { typeof(Animation) } },
+		{ typeof(dredd_flying_max_behavior), new[] { typeof(Animation) } }, { typeof(enemy_behavior), new[] { typeof(Animation) } },
+		{ typeof(sfx_jukebox_behavior), new[] { typeof(AudioSource) } }, { typeof(music_jukebox_behavior), new[] { typeof(AudioSource) } },
+		{ typeof(bullet_behavior), new[] { typeof(AudioSource) } }, { typeof(rush_bullet_behavior), new[] { typeof(AudioSource) } },
+		{ typeof(strength_challenge_behavior), new[] { typeof(AudioSource) } }, { typeof(mission_camera_behavior), new[] { typeof(Camera) } },
+		{ typeof(ambient_sound_behavior), new[] { typeof(AudioSource) } }, { typeof(max_shield_behavior), new[] { typeof(AudioSource) } },
+		{ typeof(coin_fountain_behavior), new[] { typeof(ParticleSystem) } }, { typeof(health_pip_behavior), new[] { typeof(UISprite) } },
+		{ typeof(looping_fill_behavior), new[] { typeof(UIFilledSprite) } }, { typeof(text_squisher_behavior), new[] { typeof(UILabel) } },
+		{ typeof(comic_panel_behavior), new[] { typeof(TweenPosition) } }, { typeof(dialogue_panel_behavior), new[] { typeof(TweenPosition) } },
+		{ typeof(flying_coin_behavior), new[] { typeof(TweenPosition) } }, { typeof(progress_bar_behavior), new[] { typeof(TweenPosition) } },
+		{ typeof(consumable_button_panel_behavior), new[] { typeof(TweenScale) } }, { typeof(continue_panel_behavior), new[] { typeof(TweenScale) } },
+		{ typeof(goal_item_behavior), new[] { typeof(TweenScale) } }, { typeof(goals_panel_behavior), new[] { typeof(TweenScale) } },
+		{ typeof(mission_control_panel_behavior), new[] { typeof(TweenScale) } }, { typeof(store_panel_behavior), new[] { typeof(TweenScale) } },
+		{ typeof(stretch_bullet_behavior), new[] { typeof(TweenScale) } }, { typeof(turbo_button_panel_behavior), new[] { typeof(TweenScale) } },
+		{ typeof(cooldown_button_behavior), new[] { typeof(TweenScale) } },
+		{ typeof(toast_behavior), new[] { typeof(tweenpath_behavior) } }, { typeof(goal_toast_behavior), new[] { typeof(tweenpath_behavior) } },
+		{ typeof(ultralink_toast_behavior), new[] { typeof(tweenpath_behavior) } }, { typeof(daily_challenge_toast_behavior), new[] { typeof(tweenpath_behavior) } },
+		{ typeof(mission_UI_behavior), new[] { typeof(swipe_catcher_behavior) } },
+		{ typeof(UILabel), new[] { typeof(UIFont) } },
+	};
+
+	static readonly Type[] on_a_button = { typeof(store_item_behavior), typeof(toggle_button_behavior) };
+
+	/// <summary>A scene object of type T with every inspector reference it leaves empty filled by
+	/// a child object holding what the reference names, as the scene's author wired it. Call inside
+	/// host.load, so Awake waits until the whole scene is built.</summary>
+	public static T build<T>(string name, Transform parent = null, Dictionary<Type, Component> shared = null) where T : Component
+	{
+		return (T)build(typeof(T), name, parent, shared ?? new Dictionary<Type, Component>(), 0);
+	}
+
+	static Component build(Type type, string name, Transform parent, Dictionary<Type, Component> shared, int depth)
+	{
+		if (type == typeof(button_behavior))
+			return button(name, parent);
+		GameObject g = Array.IndexOf(on_a_button, type) >= 0 ? button(name, parent).gameObject : child(name, parent);
+		foreach (KeyValuePair<Type, Type[]> need in needs)
+			if (need.Key.IsAssignableFrom(type))
+				foreach (Type n in need.Value)
+					add(g, n, shared, depth);
+		return add(g, type, shared, depth);
+	}
+
+	static Component add(GameObject g, Type type, Dictionary<Type, Component> shared, int depth)
+	{
+		Component c = g.GetComponent(type);
+		if (c)
+			return c;
+		c = g.AddComponent(type);
+		if (Array.IndexOf(singletons, type) >= 0 && !shared.ContainsKey(type))
+			shared[type] = c;
+		if (type.Assembly == typeof(globals).Assembly && depth < 6)
+			fill(c, shared, depth);
+		return c;
+	}
+
+	public static void fill(Component c, Dictionary<Type, Component> shared, int depth = 0)
+	{
+		for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+			{
+				if (f.IsDefined(typeof(HideInInspector), true))
+					continue;
+				UnityEngine.Object v = f.GetValue(c) as UnityEngine.Object;
+				if (v)
+					continue;
+				Type ft = f.FieldType;
+				Component existing;
+				if (ft == typeof(GameObject))
+					f.SetValue(c, child(f.Name, c.transform));
+				else if (ft == typeof(Transform))
+					f.SetValue(c, child(f.Name, c.transform).transform);
+				else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
+					f.SetValue(c, shared.TryGetValue(ft, out existing) ? existing : build(ft, f.Name, c.transform, shared, depth + 1));
+			}
+	}
+
 	public static GameObject child(string name, Transform parent)
 	{
 		GameObject g = new GameObject(name);
@@ -15,15 +104,16 @@ public static class scenes
 	/// <summary>An NGUI button: collider, UIButton, button_behavior, a localized label and a background.</summary>
 	public static button_behavior button(string name, Transform parent = null)
 	{
-		GameObject g = child(name, parent);
-		g.active = false;
-		g.AddComponent<UIButton>();
-		button_behavior b = g.AddComponent<button_behavior>();
-		GameObject label = child("label", g.transform);
-		label.AddComponent<UILabel>();
-		label.AddComponent<UILocalize>();
-		child("background", g.transform).AddComponent<UISprite>();
-		g.active = true;
+		button_behavior b = null;
+		host.load(() => {
+			GameObject g = child(name, parent);
+			g.AddComponent<UIButton>();
+			b = g.AddComponent<button_behavior>();
+			GameObject label = child("label", g.transform);
+			label.AddComponent<UILabel>().font = label.AddComponent<UIFont>();
+			label.AddComponent<UILocalize>();
+			child("background", g.transform).AddComponent<UISprite>();
+		});
 		return b;
 	}
 
@@ -72,7 +162,7 @@ public static class scenes
 	{
 		Application.LoadLevel("ms initialize");
 		host.frame();
-		if (!Object.FindObjectOfType(typeof(Localization)))
+		if (!UnityEngine.Object.FindObjectOfType(typeof(Localization)))
 			localization(language("English", "rate_me title = Rate us\nrate_me body = Please"), language("French", "rate_me title = Notez\nrate_me body = Merci"));
 		GameObject g = new GameObject("initialize");
 		g.active = false;
@@ -92,5 +182,48 @@ public static class scenes
 		initialize();
 		host.frames_until(() => Application.loadedLevelName != "ms initialize", 300);
 		host.frame();
+	}
+
+	static menu_path_behavior path(menu_path_behavior p, params Vector3[] points)
+	{
+		for (int i = 0; i < points.Length; i++)
+		{
+			Transform node = child("node " + i, p.transform).transform;
+			node.position = points[i];
+			p.node.Add(node);
+		}
+		return p;
+	}
+
+	/// <summary>"ms main menu", after a boot: the menu, its panels, paths and buttons.</summary>
+	public static main_menu_behavior main_menu()
+	{
+		main_menu_behavior m = null;
+		host.load(() => {
+			if (!globals.sound_master)
+				sound_master();
+			m = build<main_menu_behavior>("main menu");
+			Vector3 home = Vector3.zero;
+			path(m.mission_camera_path, home, new Vector3(0, 0, 10), new Vector3(0, 0, 20));
+			path(m.store_camera_path, home, new Vector3(10, 0, 0), new Vector3(20, 0, 0));
+			path(m.ultralink_camera_path, home, new Vector3(-10, 0, 0));
+			path(m.ultralink_L_camera_path, new Vector3(-10, 0, 0), new Vector3(-10, 0, -10));
+			path(m.ultralink_R_camera_path, new Vector3(-10, 0, 0), new Vector3(-10, 0, 10));
+			path(m.steel_camera_path, home, new Vector3(0, 10, 0));
+			m.dialogue_panel.main_menu_dialogue = true;
+			m.ultralink_panel.code_data = new TextAsset("codes", "");
+			m.ultralink_panel.set_code_data = new TextAsset("set codes", "");
+			menu_steel_behavior steel = m.steel;
+			steel.idle_break_anims = new string[] { "idle break" };
+			steel.minigame_anim = "minigame";
+			steel.minigame_lose_anim = "lose";
+			steel.minigame_win_anim = "win";
+			steel.minigame_perfect_anim = "perfect";
+			steel.minigame_miss_anim = "miss";
+			steel.minigame_success_anim = new string[] { "success" };
+			foreach (string clip in new string[] { "idle", "idle break", "minigame", "lose", "win", "perfect", "miss", "success" })
+				steel.model.animation.add_clip(clip, 1f);
+		});
+		return m;
 	}
 }

@@ -17,6 +17,23 @@ namespace UnityEngine
 		public static List<string> log = new List<string>();
 		public static bool echo_log;
 
+		/// <summary>While true, a scene is loading: Awake waits until every object is built.</summary>
+		public static bool loading;
+
+		/// <summary>Loads a scene the host builds: its objects get Awake once all are built, as the
+		/// engine wakes a scene after reading it.</summary>
+		public static void load(Action build)
+		{
+			bool was = loading;
+			loading = true;
+			try { build(); }
+			finally { loading = was; }
+			if (!was)
+				foreach (GameObject g in engine.scene.ToArray())
+					if (g && g._active)
+						engine.awake_all(g);
+		}
+
 		/// <summary>Builds a prefab: what build makes is kept out of the scene.</summary>
 		public static GameObject prefab(Func<GameObject> build)
 		{
@@ -38,6 +55,7 @@ namespace UnityEngine
 			errors.Clear();
 			log.Clear();
 			making_prefab = false;
+			loading = false;
 			Time.reset();
 			Input.reset();
 			Application.reset();
@@ -123,7 +141,7 @@ namespace UnityEngine
 		internal static void awake(Component c)
 		{
 			MonoBehaviour b = c as MonoBehaviour;
-			if (b == null || b.awoken || c.destroyed)
+			if (b == null || b.awoken || c.destroyed || host.loading)
 				return;
 			b.awoken = true;
 			call(b, "Awake", null);
@@ -363,6 +381,8 @@ namespace UnityEngine
 				return;
 			foreach (FieldInfo f in fields(o.GetType()))
 			{
+				if (f.FieldType == typeof(string) && f.GetValue(o) == null)
+					f.SetValue(o, "");
 				if (!is_class_value(f.FieldType) || f.GetValue(o) != null)
 					continue;
 				Type t = f.FieldType;

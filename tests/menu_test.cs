@@ -1,0 +1,68 @@
+using UnityEngine;
+using Xunit;
+
+public class menu_test : engine_test
+{
+	[Fact]
+	public void job_4_the_menu_buttons_move_the_camera_along_the_paths_and_back_returns_home()
+	{
+		scenes.boot();
+		main_menu_behavior m = scenes.main_menu();
+		host.frames(2);
+		no_errors();
+		Assert.Equal(main_menu_camera_pos_enum.home, m.current_camera_pos);
+
+		scenes.click(m.mission_button);
+		host.frame();
+		Assert.Equal(main_menu_camera_pos_enum.mission, m.current_camera_pos);
+		Assert.Equal("mission select name", m.title_label.text);
+		Assert.True(m.camera_moving());
+		host.seconds(2.5f);
+		Assert.True(m.camera_moving());
+		host.seconds(3);
+		Assert.False(m.camera_moving());
+		Assert.Equal(new Vector3(0, 0, 20), m.main_camera.transform.position);
+
+		scenes.click(m.back_button);
+		host.seconds(5);
+		Assert.Equal(main_menu_camera_pos_enum.home, m.current_camera_pos);
+		Assert.Equal(Vector3.zero, m.main_camera.transform.position);
+		no_errors();
+	}
+}
+
+public class menu_rules_test : engine_test
+{
+	[Fact]
+	public void doors_stay_locked_until_their_conditions_hold_and_back_returns_in_layers()
+	{
+		scenes.boot();
+		main_menu_behavior m = scenes.main_menu();
+		host.frames(2);
+		Assert.True(m.store_blast_door.active);
+		Assert.False(m.store_button.active);
+		Assert.True(m.ultralink_blast_door.active);
+		Assert.True(m.new_mission_indicator.active);
+
+		globals.set_tutorial_step_finished(tutorial_step_enum.results);
+		globals.set_ultralink_collected(0);
+		host.frame();
+		Assert.False(m.store_blast_door.active);
+		Assert.False(m.ultralink_blast_door.active);
+
+		Input.press_key(KeyCode.Alpha3);
+		host.frame();
+		Assert.Equal(main_menu_camera_pos_enum.ultralink_M, m.current_camera_pos);
+		Assert.Equal("ultralink name", m.title_label.text);
+		host.seconds(4);
+		m.current_camera_pos = main_menu_camera_pos_enum.ultralink_L;
+		Input.press_key(KeyCode.Escape);
+		host.frame();
+		Assert.Equal(main_menu_camera_pos_enum.ultralink_M, m.current_camera_pos);
+		host.seconds(4);
+		Input.press_key(KeyCode.Escape);
+		host.frame();
+		Assert.Equal(main_menu_camera_pos_enum.home, m.current_camera_pos);
+		no_errors();
+	}
+}
