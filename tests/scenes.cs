@@ -49,8 +49,13 @@ public static class scenes
 
 	static Component build(Type type, string name, Transform parent, Dictionary<Type, Component> shared, int depth)
 	{
-		if (type == typeof(button_behavior))
-			return button(name, parent);
+		if (typeof(button_behavior).IsAssignableFrom(type))
+		{
+			button_behavior b = button(name, parent, type);
+			if (type.Assembly == typeof(globals).Assembly && depth < 6)
+				fill(b, shared, depth);
+			return b;
+		}
 		GameObject g = Array.IndexOf(on_a_button, type) >= 0 ? button(name, parent).gameObject : child(name, parent);
 		foreach (KeyValuePair<Type, Type[]> need in needs)
 			if (need.Key.IsAssignableFrom(type))
@@ -102,13 +107,13 @@ public static class scenes
 	}
 
 	/// <summary>An NGUI button: collider, UIButton, button_behavior, a localized label and a background.</summary>
-	public static button_behavior button(string name, Transform parent = null)
+	public static button_behavior button(string name, Transform parent = null, Type type = null)
 	{
 		button_behavior b = null;
 		host.load(() => {
 			GameObject g = child(name, parent);
 			g.AddComponent<UIButton>();
-			b = g.AddComponent<button_behavior>();
+			b = (button_behavior)g.AddComponent(type ?? typeof(button_behavior));
 			GameObject label = child("label", g.transform);
 			label.AddComponent<UILabel>().font = label.AddComponent<UIFont>();
 			label.AddComponent<UILocalize>();
