@@ -37,6 +37,11 @@ public static class scenes
 		{ typeof(UILabel), new[] { typeof(UIFont) } },
 	};
 
+	/// <summary>What a script finds among its children.</summary>
+	static readonly Dictionary<Type, Type[]> kids = new Dictionary<Type, Type[]> {
+		{ typeof(cooldown_button_behavior), new[] { typeof(UIFilledSprite) } },
+	};
+
 	static readonly Type[] on_a_button = { typeof(store_item_behavior), typeof(toggle_button_behavior) };
 
 	/// <summary>A scene object of type T with every inspector reference it leaves empty filled by
@@ -52,6 +57,10 @@ public static class scenes
 		if (typeof(button_behavior).IsAssignableFrom(type))
 		{
 			button_behavior b = button(name, parent, type);
+			Type[] inside;
+			if (kids.TryGetValue(type, out inside))
+				foreach (Type k in inside)
+					child(k.Name, b.transform).AddComponent(k);
 			if (type.Assembly == typeof(globals).Assembly && depth < 6)
 				fill(b, shared, depth);
 			return b;
@@ -93,6 +102,8 @@ public static class scenes
 					f.SetValue(c, child(f.Name, c.transform));
 				else if (ft == typeof(Transform))
 					f.SetValue(c, child(f.Name, c.transform).transform);
+				else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && f.Name.EndsWith("prefab"))
+					f.SetValue(c, host.prefab(() => build(ft, f.Name, null, new Dictionary<Type, Component>(), depth + 1).gameObject).GetComponent(ft));
 				else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
 					f.SetValue(c, shared.TryGetValue(ft, out existing) ? existing : build(ft, f.Name, c.transform, shared, depth + 1));
 			}
@@ -230,5 +241,101 @@ public static class scenes
 				steel.model.animation.add_clip(clip, 1f);
 		});
 		return m;
+	}
+
+	public static Dictionary<Type, Component> shared = new Dictionary<Type, Component>();
+
+	/// <summary>The mission's own objects, kept across its sections: the mission UI and camera.</summary>
+	public static mission_UI_behavior mission_UI()
+	{
+		mission_UI_behavior ui = null;
+		host.load(() => {
+			if (!globals.sound_master)
+				sound_master();
+			shared = new Dictionary<Type, Component>();
+			ui = build<mission_UI_behavior>("mission UI", null, shared);
+			// a comic scene's own book registers itself when one is loaded
+			UnityEngine.Object.DestroyImmediate(ui.comic_book.gameObject);
+			ui.comic_book = null;
+			build<mission_camera_behavior>("mission camera", null, shared);
+		});
+		return ui;
+	}
+
+	public static void clips(Animation a, float length, params string[] names)
+	{
+		foreach (string n in names)
+			a.add_clip(n, length);
+	}
+
+	public static enemy_action_class action(string name, string animation, enemy_state_enum state, float duration, params string[] next)
+	{
+		return new enemy_action_class { name = name, animation = animation, state = state, duration = duration, next_action = next, start_sfx_set = "" };
+	}
+
+	/// <summary>An enemy prefab: it spawns, idles, then attacks Max's node with the bullet.</summary>
+	public static enemy_behavior enemy_prefab(string name, int hp, bullet_behavior bullet)
+	{
+		return host.prefab(() => {
+			enemy_behavior e = build<enemy_behavior>(name);
+			e.hp = hp;
+			e.points = 100;
+			e.hurt_animation = new string[] { "impact_hi" };
+			e.spawn_action = action("spawn", "spawn", enemy_state_enum.spawning, 0.2f, "default");
+			e.default_action = action("default", "idle", enemy_state_enum.idle, 1f, "attack");
+			e.stunned_action = action("stunned", "stunned", enemy_state_enum.stunned, 0.3f, "default");
+			e.dying_action = action("dying", "death", enemy_state_enum.dying, 1f);
+			enemy_action_class attack = action("attack", "attack", enemy_state_enum.attacking, 1f, "default");
+			attack.spawn = bullet ? bullet.gameObject : null;
+			e.action.Add(attack);
+			clips(e.model.animation, 0.3f, "spawn", "idle", "impact_hi", "stunned", "death", "attack");
+			e.model.animation["idle"].wrapMode = WrapMode.Loop;
+			e.model.animation["spawn"].wrapMode = WrapMode.Loop;
+			e.model.animation["stunned"].wrapMode = WrapMode.Loop;
+			e.model.animation["attack"].wrapMode = WrapMode.Loop;
+			e.model.animation["death"].wrapMode = WrapMode.Loop;
+			return e.gameObject;
+		}).GetComponent<enemy_behavior>();
+	}
+
+	public static bullet_behavior bullet_prefab(float speed, int damage)
+	{
+		return host.prefab(() => {
+			bullet_behavior b = build<bullet_behavior>("bullet");
+			b.speed = speed;
+			b.damage = damage;
+			b.explosion = null;
+			return b.gameObject;
+		}).GetComponent<bullet_behavior>();
+	}
+
+	/// <summary>A combat section of nodes in a row, 4 units apart, with what it spawns; after
+	/// mission_UI.</summary>
+	public static combat_maingame_behavior combat(int nodes, params GameObject[] spawn)
+	{
+		combat_maingame_behavior c = null;
+		host.load(() => {
+			c = build<combat_maingame_behavior>("combat", null, shared);
+			UnityEngine.Object.DestroyImmediate(c.enter_node.gameObject);
+			c.enter_node = null;
+			for (int i = 0; i < nodes; i++)
+			{
+				combat_node_behavior n = build<combat_node_behavior>("node " + i, c.arena.transform, shared);
+				n.transform.position = new Vector3(i * 4, 0, 0);
+				n.enemy_pos.transform.position = new Vector3(i * 4, 0, 2);
+				c.node.Add(n);
+			}
+			c.exit_node.transform.position = new Vector3(0, 0, -10);
+			c.spawn_list.AddRange(spawn);
+			c.spawn_frequency = 0.2f;
+			combat_max_behavior max = c.max;
+			clips(max.model.animation, 0.3f, "idle_2", "run", "attack_1", "attack_2", "attack_3", "attack_4", "hurt_low", "collapse", "steel_blast", "pulse", "victory", "trans_enter", "trans_idle", "dash_attack_R", "dash_attack_L");
+			max.model.animation["idle_2"].wrapMode = WrapMode.Loop;
+			max.model.animation["collapse"].wrapMode = WrapMode.ClampForever;
+			max.model.finisher_anim = new string[0];
+			clips(max.strength_model.animation, 0.3f, "idle", "trans_enter", "trans_idle", "grapple", "attack", "hurt");
+			max.strength_model.animation["grapple"].wrapMode = WrapMode.Loop;
+		});
+		return c;
 	}
 }
