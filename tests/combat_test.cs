@@ -40,3 +40,87 @@ public class combat_test : engine_test
 		no_errors();
 	}
 }
+
+public class combat_rules_test : engine_test
+{
+	static combat_maingame_behavior running(params GameObject[] spawn)
+	{
+		scenes.boot();
+		scenes.mission_UI();
+		combat_maingame_behavior c = scenes.combat(3, spawn);
+		globals.max_current_hp = globals.max_maximum_hp;
+		host.frames_until(() => c.running, 200);
+		return c;
+	}
+
+	static enemy_behavior attacking(combat_maingame_behavior c)
+	{
+		host.frames_until(() => c.enemy.Count > 0 && c.enemy[0].state == enemy_state_enum.attacking, 200);
+		return c.enemy[0];
+	}
+
+	[Fact]
+	public void a_tapped_bullet_is_shot_down_and_an_untouched_one_hurts_max()
+	{
+		combat_maingame_behavior c = running(scenes.enemy_prefab("gunner", 5, scenes.bullet_prefab(0.5f, 1)).gameObject);
+		enemy_behavior e = attacking(c);
+		e.model.SendMessage("shoot");
+		Assert.Single(c.bullet);
+		bullet_behavior b = c.bullet[0];
+		host.frames(2);
+		scenes.click(b.button);
+		host.frame();
+		Assert.Empty(c.bullet);
+		Assert.Equal(5, globals.max_current_hp);
+
+		e.model.SendMessage("shoot");
+		host.seconds(2.5f);
+		Assert.Empty(c.bullet);
+		Assert.Equal(4, globals.max_current_hp);
+		no_errors();
+	}
+
+	[Fact]
+	public void a_full_pulse_gauge_clears_the_bullets_and_an_empty_one_does_not()
+	{
+		combat_maingame_behavior c = running(scenes.enemy_prefab("gunner", 5, scenes.bullet_prefab(0.1f, 1)).gameObject);
+		enemy_behavior e = attacking(c);
+		e.model.SendMessage("shoot");
+		e.model.SendMessage("shoot");
+		Assert.Equal(2, c.bullet.Count);
+		UICamera.press(globals.mission_UI.turbo_button_panel.turbo_pulse_button.gameObject);
+		host.frames(2);
+		Assert.Equal(2, c.bullet.Count);
+
+		UICamera.release(globals.mission_UI.turbo_button_panel.turbo_pulse_button.gameObject);
+		globals.turbo_fill[0] = 1f;
+		host.frame();
+		UICamera.press(globals.mission_UI.turbo_button_panel.turbo_pulse_button.gameObject);
+		host.frames(2);
+		Assert.Empty(c.bullet);
+		Assert.True(globals.turbo_fill[0] < 0.1f);
+		no_errors();
+	}
+
+	[Fact]
+	public void a_node_max_cannot_reach_is_not_offered_and_hp_zero_is_defeat()
+	{
+		combat_maingame_behavior c = running(scenes.enemy_prefab("brute", 5, null).gameObject);
+		c.node[0].reachable_nodes.Add(c.node[1]);
+		host.frames(2);
+		Assert.False(c.node[2].reticule.gameObject.active);
+		Assert.True(c.node[1].reticule.gameObject.active);
+		UICamera.press(c.node[2].reticule.button.gameObject);
+		host.frame();
+		Assert.False(c.max.moving);
+
+		globals.set_tutorial_step_finished(tutorial_step_enum.results);
+		globals.current_mission.current_scene = 1;
+		globals.max_current_hp = 1;
+		c.max.get_hurt(1);
+		Assert.Equal(max_combat_state_enum.dying, c.max.state);
+		host.seconds(1.5f);
+		Assert.True(globals.mission_UI.continue_panel.active);
+		no_errors();
+	}
+}

@@ -57,6 +57,10 @@ public static class scenes
 		if (typeof(button_behavior).IsAssignableFrom(type))
 		{
 			button_behavior b = button(name, parent, type);
+			foreach (KeyValuePair<Type, Type[]> need in needs)
+				if (need.Key.IsAssignableFrom(type))
+					foreach (Type n in need.Value)
+						add(b.gameObject, n, shared, depth);
 			Type[] inside;
 			if (kids.TryGetValue(type, out inside))
 				foreach (Type k in inside)
@@ -333,7 +337,8 @@ public static class scenes
 			max.model.animation["idle_2"].wrapMode = WrapMode.Loop;
 			max.model.animation["collapse"].wrapMode = WrapMode.ClampForever;
 			max.model.finisher_anim = new string[0];
-			clips(max.strength_model.animation, 0.3f, "idle", "trans_enter", "trans_idle", "grapple", "attack", "hurt");
+			clips(max.strength_model.animation, 0.3f, "idle", "trans_enter", "trans_exit", "trans_idle", "grapple", "attack", "hurt");
+			clips(max.steel_blaster_model.animation, 0.3f, "idle_2", "steel_blast", "turborang_hold", "turborang_attk", "pulse");
 			max.strength_model.animation["grapple"].wrapMode = WrapMode.Loop;
 		});
 		return c;
