@@ -30,6 +30,7 @@ public abstract class engine_test : IDisposable
 		foreach (KeyValuePair<FieldInfo, object> pair in _initial)
 			pair.Key.SetValue(null, copy(pair.Value));
 		AndroidJavaObject.values["getPackageName"] = "com.game";
+		UnityEngine.Random.seed = 1;
 	}
 
 	static object copy(object v)

@@ -261,6 +261,12 @@ public static class scenes
 			// a comic scene's own book registers itself when one is loaded
 			UnityEngine.Object.DestroyImmediate(ui.comic_book.gameObject);
 			ui.comic_book = null;
+			ui.swap_init_panel.M_part = new GameObject[4];
+			for (int i = 0; i < 4; i++)
+				ui.swap_init_panel.M_part[i] = child("M part " + i, ui.swap_init_panel.transform);
+			ui.swap_init_panel.M_complete.AddComponent<TweenScale>();
+			ui.swap_init_panel.M_complete.AddComponent<TweenAlpha>();
+			ui.strength_challenge_panel.target.Add(build<strength_tilt_target_behavior>("target", ui.strength_challenge_panel.transform, shared));
 			build<mission_camera_behavior>("mission camera", null, shared);
 		});
 		return ui;
@@ -302,6 +308,37 @@ public static class scenes
 		}).GetComponent<enemy_behavior>();
 	}
 
+	/// <summary>An enemy that offers the grapple once its hp is down to 1.</summary>
+	public static enemy_behavior grapple_enemy_prefab(string name, int hp, int difficulty)
+	{
+		enemy_behavior e = enemy_prefab(name, hp, null);
+		host.prefab(() => {
+			enemy_grapple_behavior g = e.gameObject.AddComponent<enemy_grapple_behavior>();
+			g.difficulty = difficulty;
+			g.coin_fountain_prefab = null;
+			e.action.Add(action("grapple start", "grapple_start", enemy_state_enum.grapple_ready, 10f, "default"));
+			e.action.Add(action("grappling", "grappling", enemy_state_enum.grappling, 10f, "default"));
+			e.action.Add(action("grapple win", "attack", enemy_state_enum.attacking, 1f, "default"));
+			clips(e.model.animation, 0.3f, "grapple_start", "grappling");
+			e.model.animation["grapple_start"].wrapMode = WrapMode.Loop;
+			e.model.animation["grappling"].wrapMode = WrapMode.Loop;
+			return e.gameObject;
+		});
+		return e;
+	}
+
+	/// <summary>A straight swipe on the touch screen, over three frames.</summary>
+	public static void swipe(Vector2 delta)
+	{
+		Vector2 centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
+		Input.touches = new Touch[] { new Touch { position = centre, phase = TouchPhase.Began } };
+		host.frame();
+		Input.touches = new Touch[] { new Touch { position = centre + delta, phase = TouchPhase.Moved } };
+		host.frame();
+		Input.touches = new Touch[0];
+		host.frame();
+	}
+
 	public static bullet_behavior bullet_prefab(float speed, int damage)
 	{
 		return host.prefab(() => {
@@ -333,7 +370,7 @@ public static class scenes
 			c.spawn_list.AddRange(spawn);
 			c.spawn_frequency = 0.2f;
 			combat_max_behavior max = c.max;
-			clips(max.model.animation, 0.3f, "idle_2", "run", "attack_1", "attack_2", "attack_3", "attack_4", "hurt_low", "collapse", "steel_blast", "pulse", "victory", "trans_enter", "trans_idle", "dash_attack_R", "dash_attack_L");
+			clips(max.model.animation, 0.3f, "idle_2", "run", "attack_1", "attack_2", "attack_3", "attack_4", "hurt_low", "collapse", "steel_blast", "pulse", "victory", "trans_enter", "trans_idle", "dash_attack_R", "dash_attack_L", "throw_turborang", "turborang_hold", "jump_back", "combat_jump", "tumble");
 			max.model.animation["idle_2"].wrapMode = WrapMode.Loop;
 			max.model.animation["collapse"].wrapMode = WrapMode.ClampForever;
 			max.model.finisher_anim = new string[0];
