@@ -65,7 +65,7 @@ public static class scenes
 			if (kids.TryGetValue(type, out inside))
 				foreach (Type k in inside)
 					child(k.Name, b.transform).AddComponent(k);
-			if (type.Assembly == typeof(globals).Assembly && depth < 6)
+			if (type.Assembly == typeof(globals).Assembly && depth < 8)
 				fill(b, shared, depth);
 			return b;
 		}
@@ -85,13 +85,16 @@ public static class scenes
 		c = g.AddComponent(type);
 		if (Array.IndexOf(singletons, type) >= 0 && !shared.ContainsKey(type))
 			shared[type] = c;
-		if (type.Assembly == typeof(globals).Assembly && depth < 6)
+		if (type.Assembly == typeof(globals).Assembly && depth < 8)
 			fill(c, shared, depth);
 		return c;
 	}
 
+	static readonly List<Component> chain = new List<Component>();
+
 	public static void fill(Component c, Dictionary<Type, Component> shared, int depth = 0)
 	{
+		chain.Add(c);
 		for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
 			{
@@ -101,16 +104,21 @@ public static class scenes
 				if (v)
 					continue;
 				Type ft = f.FieldType;
-				Component existing;
+				Component existing = chain.FindLast(x => x.GetType() == ft);
 				if (ft == typeof(GameObject))
 					f.SetValue(c, child(f.Name, c.transform));
 				else if (ft == typeof(Transform))
 					f.SetValue(c, child(f.Name, c.transform).transform);
-				else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && f.Name.EndsWith("prefab"))
+				else if (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract)
+					continue;
+				else if (f.Name.EndsWith("prefab"))
 					f.SetValue(c, host.prefab(() => build(ft, f.Name, null, new Dictionary<Type, Component>(), depth + 1).gameObject).GetComponent(ft));
-				else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
-					f.SetValue(c, shared.TryGetValue(ft, out existing) ? existing : build(ft, f.Name, c.transform, shared, depth + 1));
+				else if (existing || shared.TryGetValue(ft, out existing))
+					f.SetValue(c, existing);
+				else if (depth < 8)
+					f.SetValue(c, build(ft, f.Name, c.transform, shared, depth + 1));
 			}
+		chain.RemoveAt(chain.Count - 1);
 	}
 
 	public static GameObject child(string name, Transform parent)
@@ -121,7 +129,6 @@ public static class scenes
 		return g;
 	}
 
-	/// <summary>An NGUI button: collider, UIButton, button_behavior, a localized label and a background.</summary>
 	public static button_behavior button(string name, Transform parent = null, Type type = null)
 	{
 		button_behavior b = null;
