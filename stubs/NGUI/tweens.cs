@@ -32,8 +32,11 @@ public abstract class UITweener : MonoBehaviour
 	public void Play(bool forward)
 	{
 		direction = forward ? AnimationOrTween.Direction.Forward : AnimationOrTween.Direction.Reverse;
-		_last_real = Time.realtimeSinceStartup;
-		_started = _last_real;
+		if (!enabled)
+		{
+			_last_real = Time.realtimeSinceStartup;
+			_started = _last_real;
+		}
 		enabled = true;
 	}
 
