@@ -273,6 +273,7 @@ public static class scenes
 				ui.swap_init_panel.M_part[i] = child("M part " + i, ui.swap_init_panel.transform);
 			ui.swap_init_panel.M_complete.AddComponent<TweenScale>();
 			ui.swap_init_panel.M_complete.AddComponent<TweenAlpha>();
+			((Behaviour)add(ui.consumable_button_panel.health_button.gameObject, typeof(tutorial_element_behavior), shared, 1)).enabled = false;
 			ui.strength_challenge_panel.target.Add(build<strength_tilt_target_behavior>("target", ui.strength_challenge_panel.transform, shared));
 			build<mission_camera_behavior>("mission camera", null, shared);
 		});
@@ -386,5 +387,56 @@ public static class scenes
 			max.strength_model.animation["grapple"].wrapMode = WrapMode.Loop;
 		});
 		return c;
+	}
+
+	/// <summary>A track piece prefab: nodes every 10 units along z, node 0 at its origin.</summary>
+	public static rush_path_behavior piece(string name, int nodes, Action<rush_path_behavior> extra = null)
+	{
+		return host.prefab(() => {
+			rush_path_behavior p = new GameObject(name).AddComponent<rush_path_behavior>();
+			for (int i = 0; i < nodes; i++)
+			{
+				rush_node_behavior n = child("node " + i, p.transform).AddComponent<rush_node_behavior>();
+				n.transform.localPosition = new Vector3(0, 0, i * 10);
+				p.node.Add(n);
+			}
+			if (extra != null)
+				extra(p);
+			return p.gameObject;
+		}).GetComponent<rush_path_behavior>();
+	}
+
+	static void pickup(pickup_behavior p, pickup_type_enum type, int value)
+	{
+		p.type = type;
+		p.pickup_value = value;
+	}
+
+	/// <summary>A rush section: Max with his speed and flight models under a dolly, pieces to
+	/// chain, pickups to pool; after mission_UI.</summary>
+	public static rush_maingame_behavior rush(int pieces, params rush_path_behavior[] intro)
+	{
+		rush_maingame_behavior r = null;
+		host.load(() => {
+			r = build<rush_maingame_behavior>("rush", null, shared);
+			UnityEngine.Object.DestroyImmediate(r.watcher.gameObject);
+			r.watcher = null;
+			foreach (rush_path_behavior built in new rush_path_behavior[] { r.start_piece, r.end_piece, r.safe_piece })
+				UnityEngine.Object.DestroyImmediate(built.gameObject);
+			r.start_piece = piece("start", 3);
+			r.end_piece = piece("end", 3);
+			r.safe_piece = piece("safe", 3);
+			r.piece_prefab = new rush_path_behavior[] { piece("plain a", 3), piece("plain b", 3) };
+			r.intro_piece_prefabs.AddRange(intro);
+			r.pieces_remaining = pieces;
+			r.daily_challenge_piece_range = new int_range(0, 1);
+			pickup(r.money_pickup_prefab, pickup_type_enum.money, 1);
+			pickup(r.bonus_coin_pickup_prefab, pickup_type_enum.bonus_coin, 5);
+			pickup(r.health_pickup_prefab, pickup_type_enum.health, 1);
+			pickup(r.daily_challenge_pickup_prefab, pickup_type_enum.daily_challenge, 1);
+			build<max_speed_model_behavior>("speed model", r.max.transform, shared);
+			clips(r.max.flight_model.animation, 0.5f, "takeoff", "flying_loop", "landing", "transform_enter", "swerve_left", "swerve_right");
+		});
+		return r;
 	}
 }
