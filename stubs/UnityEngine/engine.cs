@@ -177,12 +177,17 @@ namespace UnityEngine
 				foreach (Component c in g.components.ToArray())
 					if (c is MonoBehaviour)
 						behaviours.Add((MonoBehaviour)c);
-			foreach (MonoBehaviour b in behaviours)
+			// Scene objects start last-loaded first, so a panel's own Start has run before the
+			// script that loaded with it first hides or shows it.
+			for (int i = behaviours.Count - 1; i >= 0; i--)
+			{
+				MonoBehaviour b = behaviours[i];
 				if (live(b) && b.enabled && !b.started)
 				{
 					b.started = true;
 					call(b, "Start", null);
 				}
+			}
 			foreach (string message in new string[] { "FixedUpdate", "Update" })
 				foreach (MonoBehaviour b in behaviours)
 					if (live(b) && b.enabled && b.started)
