@@ -238,6 +238,8 @@ public static class scenes
 			path(m.ultralink_R_camera_path, new Vector3(-10, 0, 0), new Vector3(-10, 0, 10));
 			path(m.steel_camera_path, home, new Vector3(0, 10, 0));
 			m.dialogue_panel.main_menu_dialogue = true;
+			for (int i = 0; i < 12; i++)
+				m.store_panel.main_store_panel.item_icon.Add(build<store_item_behavior>("item " + i, m.store_panel.main_store_panel.transform));
 			m.ultralink_panel.code_data = new TextAsset("codes", "");
 			m.ultralink_panel.set_code_data = new TextAsset("set codes", "");
 			menu_steel_behavior steel = m.steel;

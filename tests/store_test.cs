@@ -12,8 +12,6 @@ public class store_test : engine_test
 		host.load(() => {
 			m = scenes.main_menu();
 			main_store_panel_behavior store = m.store_panel.main_store_panel;
-			for (int i = 0; i < 12; i++)
-				store.item_icon.Add(scenes.build<store_item_behavior>("item " + i, store.transform));
 			store.tutorial_arrow = new store_tutorial_arrow_behavior[2];
 			for (int i = 0; i < 2; i++)
 				store.tutorial_arrow[i] = scenes.build<store_tutorial_arrow_behavior>("arrow " + i, store.transform);
@@ -79,6 +77,51 @@ public class store_test : engine_test
 		tap(store.buy_button);
 		Assert.Equal(10, globals.store_item[store_item_type_enum.defense].level);
 		Assert.False(globals.can_afford_something);
+		no_errors();
+	}
+}
+
+public class iap_test : engine_test
+{
+	[Fact]
+	public void job_17_a_currency_pack_is_only_added_when_the_store_was_paid()
+	{
+		globals.platform = platform_enum.android_play;
+		GoogleIAB.prices["com.game.currency.m"] = "$4.99";
+		scenes.boot();
+		globals.set_tutorial_step_finished(tutorial_step_enum.results);
+		globals.set_tutorial_step_finished(tutorial_step_enum.purchase);
+		main_menu_behavior m = scenes.main_menu();
+		host.frames(2);
+		scenes.click(m.store_button);
+		host.seconds(6);
+		scenes.click(m.store_panel.main_store_panel.premium_button);
+		host.frames(2);
+		Assert.Equal(store_panel_state_enum.iap, m.store_panel.state);
+		iap_item_behavior[] item = m.store_panel.iap_panel.GetComponentsInChildren<iap_item_behavior>();
+		Assert.Equal(3, item.Length);
+		Assert.Equal("$4.99", item[1].price_label.text);
+		int currency = globals.currency;
+
+		scenes.click(item[0].button);
+		host.frames(2);
+		Assert.Equal("purchase failed", m.store_panel.iap_panel.purchase_result_label.text);
+		Assert.Equal(currency, globals.currency);
+		Assert.Empty(GoogleIAB.consumed);
+
+		GoogleIAB.pay_next_purchase();
+		scenes.click(item[1].button);
+		host.frames(2);
+		Assert.Equal("purchase success", m.store_panel.iap_panel.purchase_result_label.text);
+		Assert.Equal(currency + 100000, globals.currency);
+		Assert.Equal(new[] { "com.game.currency.s", "com.game.currency.m" }, GoogleIAB.purchases_asked);
+		Assert.Equal(new[] { "com.game.currency.m" }, GoogleIAB.consumed);
+		Assert.Equal(currency + 100000, PlayerPrefs.GetInt("currency"));
+
+		// back goes to the store's main page first
+		scenes.click(m.back_button);
+		host.frame();
+		Assert.Equal(store_panel_state_enum.main, m.store_panel.state);
 		no_errors();
 	}
 }
