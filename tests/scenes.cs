@@ -275,6 +275,10 @@ public static class scenes
 				ui.swap_init_panel.M_part[i] = child("M part " + i, ui.swap_init_panel.transform);
 			ui.swap_init_panel.M_complete.AddComponent<TweenScale>();
 			ui.swap_init_panel.M_complete.AddComponent<TweenAlpha>();
+			ui.goals_panel.item = new goal_item_behavior[globals.CONCURRENT_GOALS];
+			for (int i = 0; i < globals.CONCURRENT_GOALS; i++)
+				ui.goals_panel.item[i] = build<goal_item_behavior>("goal " + i, ui.goals_panel.transform, shared);
+			ui.goals_panel.prize_pip.Add(build<prize_pip_behavior>("pip", ui.goals_panel.transform, shared));
 			((Behaviour)add(ui.consumable_button_panel.health_button.gameObject, typeof(tutorial_element_behavior), shared, 1)).enabled = false;
 			ui.strength_challenge_panel.target.Add(build<strength_tilt_target_behavior>("target", ui.strength_challenge_panel.transform, shared));
 			build<mission_camera_behavior>("mission camera", null, shared);
