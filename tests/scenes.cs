@@ -240,8 +240,15 @@ public static class scenes
 			m.dialogue_panel.main_menu_dialogue = true;
 			for (int i = 0; i < 12; i++)
 				m.store_panel.main_store_panel.item_icon.Add(build<store_item_behavior>("item " + i, m.store_panel.main_store_panel.transform));
-			m.ultralink_panel.code_data = new TextAsset("codes", "");
-			m.ultralink_panel.set_code_data = new TextAsset("set codes", "");
+			m.ultralink_panel.position = main_menu_camera_pos_enum.ultralink_M;
+			m.ultralink_panel.code_data = new TextAsset("codes", "c0\nc1\nc2\nc3\nc4");
+			m.ultralink_panel.set_code_data = new TextAsset("set codes", "SET0");
+			m.ultralink_panel.ultralink = new stored_ultralink_behavior[5];
+			for (int i = 0; i < 5; i++)
+			{
+				m.ultralink_panel.ultralink[i] = build<stored_ultralink_behavior>("stored ultralink " + i, m.ultralink_panel.transform, shared);
+				m.ultralink_panel.ultralink[i].code_set = i < 4 ? 0 : -1;
+			}
 			menu_steel_behavior steel = m.steel;
 			steel.idle_break_anims = new string[] { "idle break" };
 			steel.minigame_anim = "minigame";
