@@ -959,8 +959,8 @@ public class globals
 	public static void daily_challenge_time_check() {
 		long stored_time = long.Parse(PlayerPrefs.GetString("daily_challenge_time", "0"));
 		// Stored values of 0 or -1 mean no timer is pending. After expiry, the timer is set to -1
-		// so the reset happens only once.
-		if (stored_time > 0 && System.DateTime.FromBinary(stored_time) < System.DateTime.Now) {
+		// so the reset happens only once. A local time's binary form is negative.
+		if (stored_time != 0 && stored_time != -1 && System.DateTime.FromBinary(stored_time) < System.DateTime.Now) {
 			daily_challenge_progress = 0;
 			PlayerPrefs.SetString("daily_challenge_time", "-1");
 		}
