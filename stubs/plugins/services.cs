@@ -6,9 +6,20 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
-/// <summary>The achievements plug-in's receiver object and its events.</summary>
+/// <summary>The achievements plug-in's receiver object and its events; it stays across loads and
+/// delivers the service's answers on a later frame.</summary>
 public class GameCircleManager : MonoBehaviour
 {
+	void Awake() { DontDestroyOnLoad(gameObject); }
+
+	void Update()
+	{
+		if (!GameCircle.pending_ready)
+			return;
+		GameCircle.pending_ready = false;
+		ready();
+	}
+
 	public static event Action serviceReadyEvent;
 	public static event Action<string> serviceNotReadyEvent;
 	public static event Action<string> playerAliasReceivedEvent;
@@ -27,16 +38,17 @@ public class GameCircleManager : MonoBehaviour
 public static class GameCircle
 {
 	public static int inits;
+	internal static bool pending_ready;
 	public static Dictionary<string, long> scores = new Dictionary<string, long>();
 	public static Dictionary<string, float> achievements = new Dictionary<string, float>();
 	public static int achievement_overlays;
 	public static int leaderboard_overlays;
 
-	/// <summary>Makes the service ready through serviceReadyEvent.</summary>
+	/// <summary>Makes the service ready through serviceReadyEvent, which the manager delivers.</summary>
 	public static void init(bool leaderboards_only, bool achievements_enabled, bool whispersync, bool popups)
 	{
 		inits++;
-		GameCircleManager.ready();
+		pending_ready = true;
 	}
 	public static void submitScore(string leaderboard, long score) { scores[leaderboard] = score; }
 	public static void updateAchievementProgress(string achievement, float percent) { achievements[achievement] = percent; }
@@ -46,6 +58,7 @@ public static class GameCircle
 	{
 		GameCircleManager.reset();
 		inits = achievement_overlays = leaderboard_overlays = 0;
+		pending_ready = false;
 		scores.Clear();
 		achievements.Clear();
 	}
