@@ -39,3 +39,43 @@ public class achievements_test : engine_test
 		no_errors();
 	}
 }
+
+public class analytics_test : engine_test
+{
+	static System.Collections.Generic.Dictionary<string, string> find(string name)
+	{
+		return KontagentBinding.events.FindLast(e => e.Key == name).Value;
+	}
+
+	[Fact]
+	public void job_26_sessions_menu_runs_and_purchases_reach_analytics_with_their_values()
+	{
+		scenes.boot();
+		Assert.Equal("start YOUR_KONTAGENT_API_KEY test", Assert.Single(KontagentBinding.sessions));
+		Assert.Equal("v1_0", KontagentBinding.device_information["v_maj"]);
+		GameObject manager = GameObject.Find("Metrics Manager");
+		manager.SendMessage("OnApplicationFocus", false);
+		manager.SendMessage("OnApplicationFocus", true);
+		Assert.Equal(new[] { "start YOUR_KONTAGENT_API_KEY test", "stop", "start YOUR_KONTAGENT_API_KEY test" }, KontagentBinding.sessions);
+		Assert.Equal(2, PlayerPrefs.GetInt("total sessions"));
+
+		main_menu_behavior m = scenes.main_menu();
+		host.frames(2);
+		scenes.click(m.mission_button);
+		host.frame();
+		Assert.Equal("menu", find("mission_enter")["st1"]);
+
+		globals.set_current_mission(0);
+		host.load(() => scenes.build<mission_init_behavior>("init"));
+		host.frame();
+		Assert.Equal("progression", find("first_mission_started")["st1"]);
+		globals.mission_score = 1234;
+		metrics.report_run("victory");
+		Assert.Equal("1234", find("victory")["v"]);
+		Assert.Equal("run_results", find("victory")["st2"]);
+		Assert.Equal("1", find("total_runs_this_mission")["v"]);
+		metrics.report_premium_purchase("chips100k", 100000, true);
+		Assert.Equal("on sale", find("100000")["st3"]);
+		no_errors();
+	}
+}
