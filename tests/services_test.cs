@@ -79,3 +79,41 @@ public class analytics_test : engine_test
 		no_errors();
 	}
 }
+
+public class terms_test : engine_test
+{
+	[Fact]
+	public void job_27_review_prompt_and_notifications_are_set_the_terms_session_follows_focus_and_about_opens_its_pages()
+	{
+		globals.platform = platform_enum.android_generic;
+		scenes.boot();
+		Assert.Equal("Rate us | Please | after 5 launches, 72 h | amazon", EtceteraAndroid.review_prompt);
+		notification_handler.create_notification(1.5f, "title", "body");
+		Assert.Equal(5400, Assert.Single(EtceteraAndroid.notifications).delay);
+		notification_handler.clear();
+		Assert.Empty(EtceteraAndroid.notifications);
+
+		Assert.Equal(1, ZalrizoTermsBinding.sessions_opened);
+		GameObject handler = GameObject.Find("Zalrizo TOS Handler");
+		handler.SendMessage("OnApplicationFocus", false);
+		Assert.Equal(1, ZalrizoTermsBinding.sessions_closed);
+		handler.SendMessage("OnApplicationFocus", true);
+		Assert.Equal(2, ZalrizoTermsBinding.sessions_opened);
+		ZalrizoTermsBinding.fire(ZalrizoTermsBinding.AgeVerificationCallbackIdentifier.CriteriaMet, "");
+		Assert.Equal(0, ZalrizoTermsBinding.terms_shown);
+		ZalrizoTermsBinding.fire(ZalrizoTermsBinding.AgeVerificationCallbackIdentifier.PendingDialogDisplay, "");
+		Assert.Equal(1, ZalrizoTermsBinding.terms_shown);
+
+		ZalrizoTermsBinding.tos_url = "http://127.0.0.1/tos";
+		main_menu_behavior m = scenes.main_menu();
+		host.frames(2);
+		scenes.click(m.about_button);
+		host.frame();
+		Assert.True(m.about_panel.active);
+		scenes.click(m.about_panel.tos_button);
+		scenes.click(m.about_panel.eula_button);
+		host.frame();
+		Assert.Equal(new[] { "http://127.0.0.1/tos" }, Application.opened_urls);
+		no_errors();
+	}
+}
