@@ -66,3 +66,68 @@ public class menu_rules_test : engine_test
 		no_errors();
 	}
 }
+
+public class test_buttons_test : engine_test
+{
+	static main_menu_behavior menu()
+	{
+		Application.LoadLevel("ms main menu");
+		host.frame();
+		main_menu_behavior m = scenes.main_menu();
+		host.frames(2);
+		return m;
+	}
+
+	static button_behavior test_button(main_menu_behavior m, string label)
+	{
+		return System.Array.Find(m.test_buttons.GetComponentsInChildren<button_behavior>(true), b => b.label.text == label);
+	}
+
+	[Fact]
+	public void job_28_yes_quits_and_each_test_button_does_what_its_name_says()
+	{
+		scenes.boot();
+		globals.using_test_buttons = true;
+		main_menu_behavior m = menu();
+
+		scenes.click(test_button(m, "TEST\nSALE"));
+		host.frame();
+		Assert.Equal(15000, globals.iap_data[0].current_value);
+		Assert.True(m.iap_sale_currency_indicator.active);
+
+		int loads = Application.loaded.Count;
+		scenes.click(test_button(m, "UNLOCK\nALL"));
+		host.frame();
+		Assert.Equal(1, globals.load_high_score(1));
+		Assert.Equal(loads + 1, Application.loaded.Count);
+		Assert.False(m);
+
+		m = menu();
+		scenes.click(test_button(m, "RESET\nROBRO"));
+		host.frame();
+		Assert.True(globals.supercharge_ready);
+
+		m = menu();
+		scenes.click(test_button(m, "RESET\nDATA"));
+		host.frame();
+		Assert.True(Application.quit);
+		Assert.False(PlayerPrefs.HasKey("current goal type 0"));
+
+		Application.quit = false;
+		m = menu();
+		Input.press_key(KeyCode.Escape);
+		host.frame();
+		Assert.True(m.quit_panel.gameObject.active);
+		scenes.click(m.quit_panel.no_button);
+		host.frame();
+		Assert.False(Application.quit);
+		Assert.Equal(main_menu_camera_pos_enum.home, m.current_camera_pos);
+
+		Input.press_key(KeyCode.Escape);
+		host.frame();
+		scenes.click(m.quit_panel.yes_button);
+		host.frame();
+		Assert.True(Application.quit);
+		no_errors();
+	}
+}
