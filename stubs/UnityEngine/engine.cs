@@ -296,6 +296,7 @@ namespace UnityEngine
 			GameObject copy;
 			try { copy = copy_tree(source, null, map); }
 			finally { host.making_prefab = was; }
+			copy.name = source.name + "(Clone)";
 			foreach (KeyValuePair<Object, Object> pair in map)
 				if (pair.Key is Component && !(pair.Key is Transform))
 					serializer.copy_fields(pair.Key, pair.Value, map);
