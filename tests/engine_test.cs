@@ -26,6 +26,12 @@ public abstract class engine_test : IDisposable
 
 	protected engine_test()
 	{
+		restart();
+	}
+
+	/// <summary>A new process: a fresh engine and the statics as they start.</summary>
+	protected static void restart()
+	{
 		host.reset();
 		foreach (KeyValuePair<FieldInfo, object> pair in _initial)
 			pair.Key.SetValue(null, copy(pair.Value));
