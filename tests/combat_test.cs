@@ -3,22 +3,13 @@ using Xunit;
 
 public class combat_test : engine_test
 {
-	static combat_maingame_behavior start_combat(int nodes, params GameObject[] spawn)
-	{
-		scenes.boot();
-		globals.set_current_mission(0);
-		scenes.mission_UI();
-		combat_maingame_behavior c = scenes.combat(nodes, spawn);
-		host.frames_until(() => c.running, 200);
-		return c;
-	}
-
 	[Fact]
 	public void job_7_max_moves_to_a_tapped_node_beats_the_enemy_there_and_the_section_is_won()
 	{
 		bullet_behavior bullet = scenes.bullet_prefab(0.5f, 1);
 		enemy_behavior grunt = scenes.enemy_prefab("grunt", 2, bullet);
-		combat_maingame_behavior c = start_combat(3, grunt.gameObject);
+		combat_maingame_behavior c = scenes.combat_section(3, grunt.gameObject);
+		host.frames_until(() => c.running, 200);
 		no_errors();
 		Assert.True(c.running);
 		host.frames_until(() => c.enemy.Count > 0, 100);
@@ -45,10 +36,7 @@ public class combat_rules_test : engine_test
 {
 	static combat_maingame_behavior running(params GameObject[] spawn)
 	{
-		scenes.boot();
-		scenes.mission_UI();
-		combat_maingame_behavior c = scenes.combat(3, spawn);
-		globals.max_current_hp = globals.max_maximum_hp;
+		combat_maingame_behavior c = scenes.combat_section(3, spawn);
 		host.frames_until(() => c.running, 200);
 		return c;
 	}

@@ -3,16 +3,6 @@ using Xunit;
 
 public class daily_challenge_test : engine_test
 {
-	static rush_path_behavior coin_piece()
-	{
-		return scenes.piece("coins", 3, p => {
-			rush_coin_path_behavior path = scenes.child("coin path", p.transform).AddComponent<rush_coin_path_behavior>();
-			rush_coin_path_template t = scenes.child("template", path.transform).AddComponent<rush_coin_path_template>();
-			t.pickupLocations.AddRange(new Vector3[] { new Vector3(0, 0, 5), new Vector3(0, 0, 10) });
-			path.templates = new rush_coin_path_template[] { t };
-		});
-	}
-
 	[Fact]
 	public void job_21_the_runs_letter_completes_the_challenge_which_pays_and_restarts_a_day_later()
 	{
@@ -21,7 +11,7 @@ public class daily_challenge_test : engine_test
 		globals.daily_challenge_progress = 7;
 		int continues = globals.store_item[store_item_type_enum.consumable_continue].level;
 		scenes.mission_UI();
-		rush_path_behavior coins = coin_piece();
+		rush_path_behavior coins = scenes.coin_piece(5, 10);
 		rush_maingame_behavior r = scenes.rush(6, coins, coins, coins, coins);
 		r.daily_challenge_piece_range = new int_range(6, 7);
 		globals.max_current_hp = globals.max_maximum_hp;

@@ -5,10 +5,7 @@ public class grapple_test : engine_test
 {
 	static combat_maingame_behavior running(params GameObject[] spawn)
 	{
-		scenes.boot();
-		scenes.mission_UI();
-		combat_maingame_behavior c = scenes.combat(3, spawn);
-		globals.max_current_hp = globals.max_maximum_hp;
+		combat_maingame_behavior c = scenes.combat_section(3, spawn);
 		host.frames_until(() => c.running && c.enemy.Count > 0 && c.enemy[0].state == enemy_state_enum.idle, 300);
 		return c;
 	}

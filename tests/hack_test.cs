@@ -21,11 +21,7 @@ public class hack_test : engine_test
 
 	static combat_maingame_behavior running()
 	{
-		scenes.boot();
-		scenes.mission_UI();
-		combat_maingame_behavior c = scenes.combat(3, scenes.enemy_prefab("brute", 50, null).gameObject);
-		globals.max_current_hp = globals.max_maximum_hp;
-		return c;
+		return scenes.combat_section(3, scenes.enemy_prefab("brute", 50, null).gameObject);
 	}
 
 	[Fact]

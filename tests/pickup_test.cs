@@ -5,9 +5,7 @@ public class pickup_test : engine_test
 {
 	static combat_maingame_behavior running(params GameObject[] spawn)
 	{
-		scenes.boot();
-		scenes.mission_UI();
-		combat_maingame_behavior c = scenes.combat(4, spawn);
+		combat_maingame_behavior c = scenes.combat_section(4, spawn);
 		globals.max_current_hp = 2;
 		host.frames_until(() => c.running && c.UI_mode == combat_UI_mode_enum.normal, 300);
 		return c;

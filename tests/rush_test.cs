@@ -3,16 +3,6 @@ using Xunit;
 
 public class rush_test : engine_test
 {
-	static rush_path_behavior coin_piece()
-	{
-		return scenes.piece("coins", 3, p => {
-			rush_coin_path_behavior path = scenes.child("coin path", p.transform).AddComponent<rush_coin_path_behavior>();
-			rush_coin_path_template t = scenes.child("template", path.transform).AddComponent<rush_coin_path_template>();
-			t.pickupLocations.AddRange(new Vector3[] { new Vector3(0, 0, 5), new Vector3(0, 0, 10), new Vector3(0, 0, 15) });
-			path.templates = new rush_coin_path_template[] { t };
-		});
-	}
-
 	static rush_path_behavior hazard_piece(params rush_hazard_position_enum[] danger)
 	{
 		return scenes.piece("hazard", 3, p => {
@@ -25,19 +15,6 @@ public class rush_test : engine_test
 		});
 	}
 
-	static rush_maingame_behavior running(int pieces, params rush_path_behavior[] intro)
-	{
-		scenes.boot();
-		globals.set_current_mission(0);
-		globals.current_mission.current_scene = 0;
-		globals.set_tutorial_step_finished(tutorial_step_enum.health);
-		scenes.mission_UI();
-		rush_maingame_behavior r = scenes.rush(pieces, intro);
-		globals.max_current_hp = globals.max_maximum_hp;
-		host.frames_until(() => r.max.state == max_rush_state_enum.running, 100);
-		return r;
-	}
-
 	static void run_to(rush_maingame_behavior r, float z)
 	{
 		host.frames_until(() => r.dolly.position.z >= z, 600);
@@ -47,7 +24,7 @@ public class rush_test : engine_test
 	public void job_11_the_rush_chains_pieces_collects_coins_takes_hits_and_loads_the_next_scene()
 	{
 		rush_path_behavior blocked = scenes.piece("blocked", 3, p => p.node[1].track_blocked = new bool[] { true, false, false });
-		rush_maingame_behavior r = running(4, coin_piece(), hazard_piece(rush_hazard_position_enum.run_center), blocked);
+		rush_maingame_behavior r = scenes.rush_section(4, scenes.coin_piece(5, 10, 15), hazard_piece(rush_hazard_position_enum.run_center), blocked);
 		r.safe_piece.node[0].track_blocked = new bool[] { false, true, false };
 		int currency = globals.currency;
 		Assert.Equal(1f, r.max.speed);
@@ -143,21 +120,10 @@ public class flight_test : engine_test
 
 public class rush_rules_test : engine_test
 {
-	static rush_maingame_behavior running(int pieces, params rush_path_behavior[] intro)
-	{
-		scenes.boot();
-		globals.set_tutorial_step_finished(tutorial_step_enum.health);
-		scenes.mission_UI();
-		rush_maingame_behavior r = scenes.rush(pieces, intro);
-		globals.max_current_hp = globals.max_maximum_hp;
-		host.frames_until(() => r.max.state == max_rush_state_enum.running, 100);
-		return r;
-	}
-
 	[Fact]
 	public void a_jump_or_a_slide_passes_a_hazard_in_its_posture_and_running_into_it_hurts()
 	{
-		rush_maingame_behavior r = running(20);
+		rush_maingame_behavior r = scenes.rush_section(20);
 		rush_hazard_behavior h = null;
 		host.load(() => {
 			h = scenes.build<rush_hazard_behavior>("hazard", r.transform);
@@ -200,7 +166,7 @@ public class rush_rules_test : engine_test
 	public void a_shield_takes_a_wall_crash_and_without_hp_to_spare_the_crash_ends_the_run()
 	{
 		rush_path_behavior wall = scenes.piece("wall", 3, p => p.node[1].track_blocked = new bool[] { false, true, false });
-		rush_maingame_behavior r = running(20, wall, wall);
+		rush_maingame_behavior r = scenes.rush_section(20, wall, wall);
 		globals.max_shielded = true;
 		host.frames_until(() => !globals.max_shielded, 300);
 		Assert.Equal(globals.max_maximum_hp, globals.max_current_hp);

@@ -452,4 +452,38 @@ public static class scenes
 		});
 		return r;
 	}
+
+	/// <summary>A booted mission's combat section, Max at full health.</summary>
+	public static combat_maingame_behavior combat_section(int nodes, params GameObject[] spawn)
+	{
+		boot();
+		mission_UI();
+		combat_maingame_behavior c = combat(nodes, spawn);
+		globals.max_current_hp = globals.max_maximum_hp;
+		return c;
+	}
+
+	/// <summary>A booted mission's rush section, Max at full health and running.</summary>
+	public static rush_maingame_behavior rush_section(int pieces, params rush_path_behavior[] intro)
+	{
+		boot();
+		globals.set_tutorial_step_finished(tutorial_step_enum.health);
+		mission_UI();
+		rush_maingame_behavior r = rush(pieces, intro);
+		globals.max_current_hp = globals.max_maximum_hp;
+		host.frames_until(() => r.max.state == max_rush_state_enum.running, 100);
+		return r;
+	}
+
+	/// <summary>A piece with a coin path of one template, its coins in the centre lane.</summary>
+	public static rush_path_behavior coin_piece(params float[] z)
+	{
+		return piece("coins", 3, p => {
+			rush_coin_path_behavior path = child("coin path", p.transform).AddComponent<rush_coin_path_behavior>();
+			rush_coin_path_template t = child("template", path.transform).AddComponent<rush_coin_path_template>();
+			foreach (float d in z)
+				t.pickupLocations.Add(new Vector3(0, 0, d));
+			path.templates = new rush_coin_path_template[] { t };
+		});
+	}
 }
