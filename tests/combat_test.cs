@@ -111,4 +111,22 @@ public class combat_rules_test : engine_test
 		Assert.True(globals.mission_UI.continue_panel.active);
 		no_errors();
 	}
+
+	[Fact]
+	public void the_sections_starting_dialogue_shows_once_before_play_starts()
+	{
+		combat_maingame_behavior c = scenes.combat_section(3, scenes.enemy_prefab("brute", 5, null).gameObject);
+		starting_dialogue_behavior start = c.gameObject.AddComponent<starting_dialogue_behavior>();
+		start.dialogue = new dialogue_entry_class[] { new dialogue_entry_class { text = "welcome", sfx = "" } };
+		host.frames_until(() => globals.mission_UI.dialogue_panel.showing, 200);
+		Assert.True(start.done);
+		Assert.Equal("dialogue welcome", globals.mission_UI.dialogue_panel.message.text);
+		host.frames(10);
+		Assert.False(c.running);
+		scenes.click(globals.mission_UI.darkener);
+		host.frames_until(() => c.running, 200);
+		Assert.True(c.running);
+		Assert.False(globals.mission_UI.dialogue_panel.showing);
+		no_errors();
+	}
 }
