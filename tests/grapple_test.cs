@@ -63,4 +63,26 @@ public class grapple_test : engine_test
 		Assert.Equal(score + globals.STRENGTH_MOMENT_WIN_POINTS + e.points, globals.mission_score);
 		no_errors();
 	}
+
+	[Fact]
+	public void a_coin_target_pays_the_value_the_tilt_computes_for_targets_beyond_its_maximum()
+	{
+		scenes.boot();
+		globals.store_item[store_item_type_enum.turbo_strength].level = 2;
+		scenes.mission_UI();
+		strength_tilt_behavior tilt = globals.mission_UI.strength_challenge_panel;
+		tilt.difficulty = 1;
+		tilt.max_targets = 2;
+		tilt.active = true;
+		host.frame();
+		strength_tilt_target_behavior coin = tilt.target.Find(t => t.active && t.coin);
+		Assert.Equal(2, tilt.target.FindAll(t => t.active).Count);
+		int currency = globals.currency;
+		host.frames_until(() => {
+			Input.axes["Horizontal"] = coin.transform.localPosition.x / (2 * tilt.max_x);
+			return !coin.active;
+		}, 200);
+		Assert.Equal(currency + tilt.base_coin_value + 1, globals.currency);
+		no_errors();
+	}
 }
