@@ -22,6 +22,10 @@ public class achievements_test : engine_test
 		Assert.Equal(-1, PlayerPrefs.GetInt("cached achievement flight"));
 		Assert.Contains(1200L, GameCircle.scores.Values);
 
+		globals.set_current_mission(0);
+		globals.mission_score = 1500;
+		globals.save_mission_score();
+		Assert.Equal(2f / 12f * 100f, GameCircle.achievements["com.game.total_stars"], 3);
 		gamecenter_handler.report_achievement(achievement_enum.strength, 1f);
 		Assert.Equal(100f, GameCircle.achievements["com.game.strength"]);
 		GameCircle.achievements.Clear();
