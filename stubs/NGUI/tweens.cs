@@ -6,22 +6,17 @@ using UnityEngine;
 public abstract class UITweener : MonoBehaviour
 {
 	public float duration = 1;
-	public float delay;
-	public bool ignoreTimeScale = true;
 	public float tweenFactor;
 	public AnimationOrTween.Direction direction = AnimationOrTween.Direction.Forward;
 	float _last_real = -1;
-	float _started;
 
-	void Start() { _started = Time.realtimeSinceStartup; sample(); }
+	void Start() { sample(); }
 
 	void Update()
 	{
 		float now = Time.realtimeSinceStartup;
-		float delta = ignoreTimeScale ? (_last_real < 0 ? Time.deltaTime / Mathf.Max(Time.timeScale, 1e-6f) : now - _last_real) : Time.deltaTime;
+		float delta = _last_real < 0 ? 0 : now - _last_real;
 		_last_real = now;
-		if (now < _started + delay)
-			return;
 		float step = duration > 0 ? delta / duration : 1;
 		tweenFactor = Mathf.Clamp01(tweenFactor + step * (int)direction);
 		sample();
@@ -33,10 +28,7 @@ public abstract class UITweener : MonoBehaviour
 	{
 		direction = forward ? AnimationOrTween.Direction.Forward : AnimationOrTween.Direction.Reverse;
 		if (!enabled)
-		{
 			_last_real = Time.realtimeSinceStartup;
-			_started = _last_real;
-		}
 		enabled = true;
 	}
 
@@ -47,8 +39,6 @@ public abstract class UITweener : MonoBehaviour
 		sample();
 	}
 
-	public void Sample(float factor, bool finished) { tweenFactor = factor; sample(); }
-
 	void sample() { OnUpdate(tweenFactor); }
 	protected abstract void OnUpdate(float factor);
 }
@@ -57,7 +47,6 @@ public class TweenPosition : UITweener
 {
 	public Vector3 from;
 	public Vector3 to;
-	public Vector3 position { get { return transform.localPosition; } set { transform.localPosition = value; } }
 	protected override void OnUpdate(float factor) { transform.localPosition = from * (1 - factor) + to * factor; }
 }
 
@@ -65,7 +54,6 @@ public class TweenScale : UITweener
 {
 	public Vector3 from = Vector3.one;
 	public Vector3 to = Vector3.one;
-	public Vector3 scale { get { return transform.localScale; } set { transform.localScale = value; } }
 	protected override void OnUpdate(float factor) { transform.localScale = from * (1 - factor) + to * factor; }
 }
 

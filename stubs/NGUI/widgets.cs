@@ -35,12 +35,9 @@ public class UILabel : UIWidget
 	public string text = "";
 	public UIFont font;
 	public Color effectColor = Color.black;
-	public int lineWidth;
-	public bool multiLine = true;
-	public bool supportEncoding = true;
 
 	/// <summary>The text as printed: the kit's [rrggbb] and [-] colour markup taken out.</summary>
-	public string processedText { get { return supportEncoding ? strip_markup(text) : text; } }
+	public string processedText { get { return strip_markup(text); } }
 
 	internal static string strip_markup(string s)
 	{

@@ -6,7 +6,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum WrapMode { Default = 0, Once = 1, Loop = 2, ClampForever = 8 }
+
 
 	/// <summary>A clip: art is not shipped, so a clip is its name and length.</summary>
 	[Serializable]
@@ -25,7 +26,6 @@ namespace UnityEngine
 		public float time;
 		public float speed = 1;
 		public int layer;
-		public float weight;
 		public bool enabled;
 		public WrapMode wrapMode = WrapMode.Default;
 		public float normalizedTime
@@ -43,7 +43,6 @@ namespace UnityEngine
 		[SerializeField] internal List<AnimationState> states = new List<AnimationState>();
 		public WrapMode wrapMode = WrapMode.Default;
 		public AnimationClip clip;
-		public bool playAutomatically = true;
 
 		public AnimationState this[string name]
 		{
@@ -69,7 +68,6 @@ namespace UnityEngine
 			s.length = length;
 			return s;
 		}
-		public void AddClip(AnimationClip clip, string name) { add_clip(name, clip ? clip.length : 0); }
 
 		public bool isPlaying { get { return states.Exists(s => s.enabled); } }
 		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
@@ -86,19 +84,13 @@ namespace UnityEngine
 			if (!s.enabled)
 				s.time = s.speed < 0 ? s.length : 0;
 			s.enabled = true;
-			s.weight = 1;
-			return true;
+						return true;
 		}
-		public bool Play(string name, PlayMode mode) { return Play(name); }
 		public void CrossFade(string name) { Play(name); }
 		public void CrossFade(string name, float fade_length) { Play(name); }
-		public void CrossFade(string name, float fade_length, PlayMode mode) { Play(name); }
-		public void Blend(string name) { Play(name); }
 		public void Stop() { foreach (AnimationState s in states) stop(s); }
 		public void Stop(string name) { AnimationState s = this[name]; if (s != null) stop(s); }
-		public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0; }
-		public void Sample() { }
-		static void stop(AnimationState s) { s.enabled = false; s.time = 0; s.weight = 0; }
+		static void stop(AnimationState s) { s.enabled = false; s.time = 0; }
 
 		internal void advance(float delta)
 		{
@@ -113,7 +105,7 @@ namespace UnityEngine
 				bool past = s.speed >= 0 ? s.time >= s.length : s.time <= 0;
 				if (!past)
 					continue;
-				if (mode == WrapMode.Loop || mode == WrapMode.PingPong)
+				if (mode == WrapMode.Loop)
 					s.time = s.length > 0 ? Mathf.Repeat(s.time, s.length) : 0;
 				else if (mode == WrapMode.ClampForever)
 					s.time = Mathf.Clamp(s.time, 0, s.length);
@@ -122,8 +114,6 @@ namespace UnityEngine
 			}
 		}
 	}
-
-	public enum PlayMode { StopSameLayer, StopAll }
 
 	[Serializable]
 	public class Keyframe
@@ -176,7 +166,6 @@ namespace UnityEngine
 		public bool loop;
 		public bool playOnAwake = true;
 		public float maxDistance = 500;
-		public float minDistance = 1;
 		public AudioRolloffMode rolloffMode;
 		/// <summary>What was played, one-shots included, for the host to read.</summary>
 		public List<AudioClip> played = new List<AudioClip>();
@@ -186,11 +175,8 @@ namespace UnityEngine
 		{
 			get { return _started >= 0 && clip && (loop || Time.time - _started < clip.length); }
 		}
-		public float time { get { return _started >= 0 ? Time.time - _started : 0; } }
 		public void Play() { _started = Time.time; played.Add(clip); }
-		public void Play(ulong delay) { Play(); }
 		public void Stop() { _started = -1; }
-		public void Pause() { _started = -1; }
 		public void PlayOneShot(AudioClip c) { played.Add(c); }
 		public void PlayOneShot(AudioClip c, float volume_scale) { played.Add(c); }
 	}
@@ -209,7 +195,6 @@ namespace UnityEngine
 		public void Clear(bool with_children) { }
 		public bool IsAlive() { return isPlaying; }
 		public bool IsAlive(bool with_children) { return isPlaying; }
-		public void Emit(int count) { }
 	}
 
 	public class Material : Object
@@ -218,7 +203,6 @@ namespace UnityEngine
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public void SetColor(string property, Color value) { _colors[property] = value; }
 		public Color GetColor(string property) { Color c; return _colors.TryGetValue(property, out c) ? c : Color.white; }
-		public void SetFloat(string property, float value) { }
 	}
 
 	public class Renderer : Component
@@ -240,8 +224,6 @@ namespace UnityEngine
 			if (points.Count > count) points.RemoveRange(count, points.Count - count);
 		}
 		public void SetPosition(int index, Vector3 position) { if (index >= points.Count) SetVertexCount(index + 1); points[index] = position; }
-		public void SetWidth(float start, float end) { }
-		public void SetColors(Color start, Color end) { }
 	}
 
 	public class Collider : Component
@@ -260,9 +242,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public Color backgroundColor;
-		public float fieldOfView = 60;
-		public float orthographicSize = 1;
-		public bool orthographic;
 		public static Camera main
 		{
 			get { return (Camera)Object.FindObjectOfType(typeof(Camera)); }
@@ -288,7 +267,6 @@ namespace UnityEngine
 		public string text = "";
 		public TextAsset() { }
 		public TextAsset(string name, string text) { this.name = name; this.text = text; }
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
 	}
 
 	/// <summary>A request for a local file: done at once, with an error when the file isn't there.</summary>
@@ -323,11 +301,7 @@ namespace UnityEngine
 			return values.TryGetValue(member, out v) ? (T)v : default(T);
 		}
 		public T GetStatic<T>(string field) { return answer<T>(field); }
-		public T Get<T>(string field) { return answer<T>(field); }
 		public T Call<T>(string method, params object[] args) { return answer<T>(method); }
-		public void Call(string method, params object[] args) { }
-		public T CallStatic<T>(string method, params object[] args) { return answer<T>(method); }
-		public void CallStatic(string method, params object[] args) { }
 		public void Dispose() { }
 	}
 

@@ -15,7 +15,6 @@ namespace UnityEngine
 		/// <summary>Exceptions thrown by game code in engine callbacks; the engine logs them and goes on.</summary>
 		public static List<Exception> errors = new List<Exception>();
 		public static List<string> log = new List<string>();
-		public static bool echo_log;
 
 		/// <summary>While true, a scene is loading: Awake waits until every object is built.</summary>
 		public static bool loading;
@@ -82,7 +81,6 @@ namespace UnityEngine
 			}
 			return condition();
 		}
-		public static List<GameObject> scene_objects() { return new List<GameObject>(engine.scene); }
 	}
 
 	internal class invoke_entry
@@ -310,8 +308,6 @@ namespace UnityEngine
 		{
 			GameObject copy = new GameObject(source.name);
 			copy._active = source._active;
-			copy.tag = source.tag;
-			copy.layer = source.layer;
 			map[source] = copy;
 			map[source.transform] = copy.transform;
 			if (parent)

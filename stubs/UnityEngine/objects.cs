@@ -77,8 +77,6 @@ namespace UnityEngine
 		internal bool prefab;
 		internal bool kept;
 		Transform _transform;
-		public string tag = "Untagged";
-		public int layer;
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] component_types)
@@ -122,13 +120,6 @@ namespace UnityEngine
 		{
 			foreach (Component c in components)
 				if (type.IsInstanceOfType(c) && !c.destroyed)
-					return c;
-			return null;
-		}
-		public Component GetComponent(string type_name)
-		{
-			foreach (Component c in components)
-				if (c.GetType().Name == type_name && !c.destroyed)
 					return c;
 			return null;
 		}
@@ -191,21 +182,12 @@ namespace UnityEngine
 				if (c is MonoBehaviour && !c.destroyed)
 					engine.call(c, method, value);
 		}
-		public void BroadcastMessage(string method) { BroadcastMessage(method, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string method, object value) { BroadcastMessage(method, value, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string method, object value, SendMessageOptions options)
-		{
-			SendMessage(method, value, options);
-			foreach (Transform child in _transform.children.ToArray())
-				child.gameObject.BroadcastMessage(method, value, options);
-		}
 
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 
 		public static GameObject Find(string name)
 		{
@@ -224,10 +206,8 @@ namespace UnityEngine
 		public GameObject gameObject { get { return _game_object; } }
 		public Transform transform { get { return _game_object.transform; } }
 		public override string name { get { return _game_object.name; } set { _game_object.name = value; } }
-		public string tag { get { return _game_object.tag; } set { _game_object.tag = value; } }
 
 		public Component GetComponent(Type type) { return _game_object.GetComponent(type); }
-		public Component GetComponent(string type_name) { return _game_object.GetComponent(type_name); }
 		public T GetComponent<T>() where T : Component { return _game_object.GetComponent<T>(); }
 		public T[] GetComponents<T>() where T : Component { return _game_object.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() where T : Component { return _game_object.GetComponentInChildren<T>(); }
@@ -237,15 +217,12 @@ namespace UnityEngine
 		public void SendMessage(string method) { _game_object.SendMessage(method); }
 		public void SendMessage(string method, object value) { _game_object.SendMessage(method, value); }
 		public void SendMessage(string method, object value, SendMessageOptions options) { _game_object.SendMessage(method, value, options); }
-		public void BroadcastMessage(string method) { _game_object.BroadcastMessage(method); }
-		public void BroadcastMessage(string method, object value) { _game_object.BroadcastMessage(method, value); }
 
 		public Animation animation { get { return _game_object.animation; } }
 		public AudioSource audio { get { return _game_object.audio; } }
 		public Collider collider { get { return _game_object.collider; } }
 		public Camera camera { get { return _game_object.camera; } }
 		public ParticleSystem particleSystem { get { return _game_object.particleSystem; } }
-		public Renderer renderer { get { return _game_object.renderer; } }
 	}
 
 	public class Behaviour : Component
@@ -291,9 +268,6 @@ namespace UnityEngine
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return _parent ? Vector3.Scale(_parent.lossyScale, _local_scale) : _local_scale; } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		/// <summary>Keeps the world position, rotation and scale, as the engine does.</summary>
 		public Transform parent
@@ -321,7 +295,6 @@ namespace UnityEngine
 		}
 		internal void detach() { if (_parent) _parent.children.Remove(this); _parent = null; }
 		public Transform root { get { return _parent ? _parent.root : this; } }
-		public int childCount { get { return children.Count; } }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
@@ -331,8 +304,6 @@ namespace UnityEngine
 			Vector3 q = Quaternion.Inverse(rotation) * (p - position);
 			return new Vector3(s.x == 0 ? 0 : q.x / s.x, s.y == 0 ? 0 : q.y / s.y, s.z == 0 ? 0 : q.z / s.z);
 		}
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
 		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
 		public void LookAt(Vector3 target) { LookAt(target, Vector3.up); }
@@ -343,9 +314,6 @@ namespace UnityEngine
 		}
 		public void Rotate(Vector3 euler) { _local_rotation = _local_rotation * Quaternion.Euler(euler); }
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-		public void Rotate(Vector3 axis, float angle) { _local_rotation = _local_rotation * Quaternion.AngleAxis(angle, axis); }
-		public void Translate(Vector3 d) { position += rotation * d; }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 
 		public Transform Find(string path)
 		{
@@ -362,6 +330,5 @@ namespace UnityEngine
 			return t;
 		}
 		public Transform FindChild(string path) { return Find(path); }
-		public bool IsChildOf(Transform p) { return this == p || (_parent && _parent.IsChildOf(p)); }
 	}
 }

@@ -12,34 +12,26 @@ namespace UnityEngine
 		public static float deltaTime;
 		public static float timeScale = 1;
 		public static float realtimeSinceStartup;
-		public static float fixedDeltaTime = 0.02f;
-		public static int frameCount;
 		internal static void advance(float delta)
 		{
 			deltaTime = delta * timeScale;
 			time += deltaTime;
 			realtimeSinceStartup += delta;
-			frameCount++;
 		}
-		internal static void reset() { time = deltaTime = realtimeSinceStartup = 0; timeScale = 1; frameCount = 0; }
+		internal static void reset() { time = deltaTime = realtimeSinceStartup = 0; timeScale = 1; }
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
-		public Vector2 deltaPosition;
 		public TouchPhase phase;
 	}
 
 	public enum KeyCode
 	{
-		None, Backspace, Tab, Return, Escape, Space, Pause, Menu,
-		Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow, DownArrow, LeftArrow, RightArrow,
+		Escape, Pause, Alpha1, Alpha2, Alpha3, Alpha4, E, P, R, S, T,
 	}
 
 	/// <summary>Input as the host sets it; a key is down for the one frame after the host presses it.</summary>
@@ -70,8 +62,6 @@ namespace UnityEngine
 		}
 	}
 
-	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android }
-
 	public enum SystemLanguage
 	{
 		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English,
@@ -91,9 +81,7 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static bool isEditor { get { return false; } }
-		public static RuntimePlatform platform = RuntimePlatform.Android;
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
-		public static string persistentDataPath = Path.GetTempPath();
 		public static List<string> levels = new List<string>();
 		public static List<string> loaded = new List<string>();
 		public static List<string> additive_loaded = new List<string>();
@@ -139,7 +127,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
+	public enum ScreenOrientation { LandscapeLeft, LandscapeRight }
 
 	public static class Screen
 	{
@@ -224,8 +212,6 @@ namespace UnityEngine
 		{
 			string line = kind + (message == null ? "Null" : message.ToString());
 			host.log.Add(line);
-			if (host.echo_log)
-				Console.WriteLine(line);
 		}
 		public static void Log(object message) { write("", message); }
 		public static void Log(object message, Object context) { write("", message); }
@@ -233,8 +219,6 @@ namespace UnityEngine
 		public static void LogWarning(object message, Object context) { write("warning: ", message); }
 		public static void LogError(object message) { write("error: ", message); }
 		public static void LogError(object message, Object context) { write("error: ", message); }
-		public static void DrawLine(Vector3 from, Vector3 to) { }
-		public static void DrawLine(Vector3 from, Vector3 to, Color color) { }
 	}
 
 	/// <summary>Editor drawing: nothing is drawn.</summary>
@@ -245,7 +229,6 @@ namespace UnityEngine
 		public static void DrawWireSphere(Vector3 center, float radius) { }
 		public static void DrawLine(Vector3 from, Vector3 to) { }
 		public static void DrawCube(Vector3 center, Vector3 size) { }
-		public static void DrawWireCube(Vector3 center, Vector3 size) { }
 	}
 
 	public static class RenderSettings
