@@ -74,4 +74,29 @@ public class hack_test : engine_test
 		Assert.Equal(currency, globals.currency);
 		no_errors();
 	}
+
+	[Fact]
+	public void an_opened_container_shows_its_ultralink_once_and_then_pays_coins_spawn_count_times()
+	{
+		combat_maingame_behavior c = running();
+		combat_hack_ultralink_container_behavior box = null;
+		host.load(() => {
+			box = scenes.build<combat_hack_ultralink_container_behavior>("container", c.arena.transform, scenes.shared);
+			box.ultralink.number = 3;
+			box.spawn_count = 3;
+			box.pickup_value = 7;
+		});
+		host.frame();
+		int currency = globals.currency;
+		box.Activate();
+		host.seconds(2);
+		Assert.True(box.ultralink.gameObject.active);
+		Assert.Equal(currency, globals.currency);
+
+		globals.set_ultralink_collected(3);
+		box.Activate();
+		host.seconds(2);
+		Assert.Equal(currency + 3 * 7, globals.currency);
+		no_errors();
+	}
 }
