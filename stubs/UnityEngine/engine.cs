@@ -88,7 +88,6 @@ namespace UnityEngine
 		public MonoBehaviour target;
 		public string method;
 		public float time;
-		public float rate;
 	}
 
 	internal static class engine
@@ -228,25 +227,14 @@ namespace UnityEngine
 				}
 				if (e.time > Time.time + 1e-5f)
 					continue;
-				if (e.rate < 0)
-					invokes.Remove(e);
-				else
-					e.time += Math.Max(e.rate, 1e-4f);
+				invokes.Remove(e);
 				call(e.target, e.method, null);
 			}
 		}
 
-		internal static void invoke(MonoBehaviour b, string method, float delay, float rate)
+		internal static void invoke(MonoBehaviour b, string method, float delay)
 		{
-			invokes.Add(new invoke_entry { target = b, method = method, time = Time.time + delay, rate = rate });
-		}
-		internal static void cancel_invoke(MonoBehaviour b, string method)
-		{
-			invokes.RemoveAll(e => e.target == (object)b && (method == null || e.method == method));
-		}
-		internal static bool is_invoking(MonoBehaviour b, string method)
-		{
-			return invokes.Exists(e => e.target == (object)b && e.method == method);
+			invokes.Add(new invoke_entry { target = b, method = method, time = Time.time + delay });
 		}
 
 		internal static void destroy(Object o, float delay)

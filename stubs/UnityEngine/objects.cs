@@ -32,14 +32,6 @@ namespace UnityEngine
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		public static Object Instantiate(Object original) { return engine.instantiate(original); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object copy = engine.instantiate(original);
-			Transform t = copy is GameObject ? ((GameObject)copy).transform : ((Component)copy).transform;
-			t.position = position;
-			t.rotation = rotation;
-			return copy;
-		}
 		public static void Destroy(Object o) { Destroy(o, 0); }
 		public static void Destroy(Object o, float delay) { engine.destroy(o, delay); }
 		public static void DestroyImmediate(Object o) { engine.destroy_now(o); }
@@ -235,12 +227,7 @@ namespace UnityEngine
 		internal bool awoken;
 		internal bool started;
 
-		public void Invoke(string method, float delay) { engine.invoke(this, method, delay, -1); }
-		public void InvokeRepeating(string method, float delay, float rate) { engine.invoke(this, method, delay, rate); }
-		public void CancelInvoke() { engine.cancel_invoke(this, null); }
-		public void CancelInvoke(string method) { engine.cancel_invoke(this, method); }
-		public bool IsInvoking(string method) { return engine.is_invoking(this, method); }
-		public static void print(object message) { Debug.Log(message); }
+		public void Invoke(string method, float delay) { engine.invoke(this, method, delay); }
 	}
 
 	public class Transform : Component, IEnumerable
