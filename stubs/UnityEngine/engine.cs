@@ -218,8 +218,6 @@ namespace UnityEngine
 		{
 			foreach (invoke_entry e in invokes.ToArray())
 			{
-				if (!invokes.Contains(e))
-					continue;
 				if (e.target.destroyed)
 				{
 					invokes.Remove(e);
