@@ -733,7 +733,7 @@ public class main_menu_behavior : MonoBehaviour
 					dialogue_panel.showing = false;
 					// The reverse trip home uses the main ultralink path even when the camera came
 					// from a side view.
-					current_path = ultralink_camera_path;
+					set_camera_path(ultralink_camera_path, false);
 				}
 				else if (current_camera_pos == main_menu_camera_pos_enum.steel)
 				{

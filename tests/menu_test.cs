@@ -54,8 +54,11 @@ public class menu_rules_test : engine_test
 		host.frame();
 		Assert.Equal(main_menu_camera_pos_enum.ultralink_M, m.current_camera_pos);
 		Assert.Equal("ultralink name", m.title_label.text);
+		host.seconds(8);
+		scenes.click(m.ultralink_panel.right_button);
+		host.frame();
+		Assert.Equal(main_menu_camera_pos_enum.ultralink_R, m.current_camera_pos);
 		host.seconds(4);
-		m.current_camera_pos = main_menu_camera_pos_enum.ultralink_L;
 		Input.press_key(KeyCode.Escape);
 		host.frame();
 		Assert.Equal(main_menu_camera_pos_enum.ultralink_M, m.current_camera_pos);
@@ -63,6 +66,15 @@ public class menu_rules_test : engine_test
 		Input.press_key(KeyCode.Escape);
 		host.frame();
 		Assert.Equal(main_menu_camera_pos_enum.home, m.current_camera_pos);
+		// the trip home from a side view still takes the vault path's bend
+		float nearest = float.MaxValue;
+		for (int i = 0; i < 300; i++)
+		{
+			host.frame();
+			nearest = System.Math.Min(nearest, Vector3.Distance(m.main_camera.transform.position, new Vector3(-10, 0, 0)));
+		}
+		Assert.True(nearest < 0.01f);
+		Assert.Equal(Vector3.zero, m.main_camera.transform.position);
 		no_errors();
 	}
 }

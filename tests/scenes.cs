@@ -233,9 +233,9 @@ public static class scenes
 			Vector3 home = Vector3.zero;
 			path(m.mission_camera_path, home, new Vector3(0, 0, 10), new Vector3(0, 0, 20));
 			path(m.store_camera_path, home, new Vector3(10, 0, 0), new Vector3(20, 0, 0));
-			path(m.ultralink_camera_path, home, new Vector3(-10, 0, 0));
-			path(m.ultralink_L_camera_path, new Vector3(-10, 0, 0), new Vector3(-10, 0, -10));
-			path(m.ultralink_R_camera_path, new Vector3(-10, 0, 0), new Vector3(-10, 0, 10));
+			path(m.ultralink_camera_path, home, new Vector3(-10, 0, 0), new Vector3(-10, 0, 10));
+			path(m.ultralink_L_camera_path, new Vector3(-10, 0, 10), new Vector3(-20, 0, 10));
+			path(m.ultralink_R_camera_path, new Vector3(-10, 0, 10), new Vector3(0, 0, 10));
 			path(m.steel_camera_path, home, new Vector3(0, 10, 0));
 			m.dialogue_panel.main_menu_dialogue = true;
 			for (int i = 0; i < 12; i++)

@@ -10,7 +10,7 @@ public class ultralink_test : engine_test
 		main_menu_behavior m = scenes.main_menu();
 		host.frames(2);
 		scenes.click(m.ultralink_button);
-		host.seconds(4);
+		host.seconds(8);
 		return m.ultralink_panel;
 	}
 
