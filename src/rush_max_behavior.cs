@@ -5,7 +5,6 @@ using UnityEngine;
 /// his lane and jump_height; here he only keeps his state, mode and models. The speed and flight
 /// models are his children.
 /// </summary>
-[AddComponentMenu("Max Steel/Rush/rush_max_behavior")]
 public class rush_max_behavior : MonoBehaviour {
 	public max_flight_model_behavior flight_model;
 	public ParticleSystem transform_vfx;

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 /// One waypoint of a rush piece. track_blocked holds the left, centre and right lanes; speed
 /// scales the run along the segment that starts here.
 /// </summary>
-[AddComponentMenu("Max Steel/Rush/rush_node_behavior")]
 public class rush_node_behavior : MonoBehaviour {
 	public bool[] track_blocked = new bool[3];
 	public bool input_cutoff = false;

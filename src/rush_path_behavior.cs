@@ -5,7 +5,6 @@ using System.Collections.Generic;
 /// The root of one track piece of a rush. Its nodes are in travel order: node 0 sits at the
 /// piece's origin and the last node is where the next piece is attached.
 /// </summary>
-[AddComponentMenu("Max Steel/Rush/rush_path_behavior")]
 public class rush_path_behavior : MonoBehaviour {
 	public List<rush_node_behavior> node;
 	
