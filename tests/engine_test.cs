@@ -55,12 +55,3 @@ public abstract class engine_test : IDisposable
 		Assert.True(host.errors.Count == 0, string.Join("\n", host.errors));
 	}
 }
-
-public class smoke_test : engine_test
-{
-	[Fact]
-	public void boot_runs()
-	{
-		Assert.Equal(100, 100);
-	}
-}

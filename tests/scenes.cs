@@ -185,7 +185,7 @@ public static class scenes
 	}
 
 	/// <summary>"ms initialize": initialize_behavior with its prefabs, and the Localization object.</summary>
-	public static initialize_behavior initialize(bool testing_IAP = false)
+	public static initialize_behavior initialize()
 	{
 		Application.LoadLevel("ms initialize");
 		host.frame();
@@ -198,7 +198,6 @@ public static class scenes
 		init.stinger_jukebox_prefab = host.prefab(() => new GameObject("stinger", typeof(AudioSource))).AddComponent<sfx_jukebox_behavior>();
 		init.amazonIAP_manager_prefab = host.prefab(() => new GameObject("AmazonIAPManager")).AddComponent<AmazonIAPManager>();
 		init.gamecircle_manager_prefab = host.prefab(() => new GameObject("GameCircleManager")).AddComponent<GameCircleManager>();
-		init.testing_IAP = testing_IAP;
 		g.active = true;
 		return init;
 	}
