@@ -6,7 +6,6 @@ using UnityEngine;
 public class Localization : MonoBehaviour
 {
 	static Localization _instance;
-	public string startingLanguage;
 	public TextAsset[] languages;
 	string _language;
 	Dictionary<string, string> _values = new Dictionary<string, string>();
@@ -34,8 +33,8 @@ public class Localization : MonoBehaviour
 		}
 		_instance = this;
 		DontDestroyOnLoad(gameObject);
-		if (string.IsNullOrEmpty(_language))
-			currentLanguage = string.IsNullOrEmpty(startingLanguage) && languages.Length > 0 ? languages[0].name : startingLanguage;
+		if (string.IsNullOrEmpty(_language) && languages.Length > 0)
+			currentLanguage = languages[0].name;
 	}
 
 	/// <summary>Selects a loaded language by name; a name with no loaded language changes nothing.</summary>

@@ -35,10 +35,9 @@ namespace UnityEngine
 		}
 		public static implicit operator bool(AnimationState s) { return s != null; }
 		public void AddMixingTransform(Transform mix) { }
-		public void AddMixingTransform(Transform mix, bool recursive) { }
 	}
 
-	public class Animation : Behaviour, IEnumerable
+	public class Animation : Behaviour
 	{
 		[SerializeField] internal List<AnimationState> states = new List<AnimationState>();
 		public WrapMode wrapMode = WrapMode.Default;
@@ -54,7 +53,6 @@ namespace UnityEngine
 				return null;
 			}
 		}
-		public IEnumerator GetEnumerator() { return states.GetEnumerator(); }
 
 		/// <summary>Host: gives the object a clip of that length.</summary>
 		public AnimationState add_clip(string name, float length)
@@ -178,7 +176,6 @@ namespace UnityEngine
 		public void Play() { _started = Time.time; played.Add(clip); }
 		public void Stop() { _started = -1; }
 		public void PlayOneShot(AudioClip c) { played.Add(c); }
-		public void PlayOneShot(AudioClip c, float volume_scale) { played.Add(c); }
 	}
 
 	public class ParticleSystem : Component
@@ -190,11 +187,9 @@ namespace UnityEngine
 		public void Play() { _started = Time.time; }
 		public void Play(bool with_children) { Play(); }
 		public void Stop() { _started = -1; }
-		public void Stop(bool with_children) { Stop(); }
 		public void Clear() { }
 		public void Clear(bool with_children) { }
 		public bool IsAlive() { return isPlaying; }
-		public bool IsAlive(bool with_children) { return isPlaying; }
 	}
 
 	public class Material : Object
@@ -210,7 +205,6 @@ namespace UnityEngine
 		public bool enabled = true;
 		public Material[] materials = new Material[] { new Material() };
 		public Material material { get { return materials[0]; } set { materials[0] = value; } }
-		public Material sharedMaterial { get { return materials[0]; } set { materials[0] = value; } }
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -259,7 +253,6 @@ namespace UnityEngine
 
 	public class Skybox : Behaviour
 	{
-		public Material material;
 	}
 
 	public class TextAsset : Object
@@ -291,8 +284,7 @@ namespace UnityEngine
 	public class AndroidJavaObject : IDisposable
 	{
 		public static Dictionary<string, object> values = new Dictionary<string, object>();
-		public string class_name;
-		public AndroidJavaObject(string class_name, params object[] args) { this.class_name = class_name; }
+		public AndroidJavaObject(string class_name, params object[] args) { }
 		static T answer<T>(string member)
 		{
 			object v;

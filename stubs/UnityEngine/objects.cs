@@ -230,7 +230,7 @@ namespace UnityEngine
 		public void Invoke(string method, float delay) { engine.invoke(this, method, delay); }
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		Vector3 _local_position = Vector3.zero;
 		Quaternion _local_rotation = Quaternion.identity;
@@ -282,7 +282,6 @@ namespace UnityEngine
 		}
 		internal void detach() { if (_parent) _parent.children.Remove(this); _parent = null; }
 		public Transform root { get { return _parent ? _parent.root : this; } }
-		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 		public Vector3 InverseTransformPoint(Vector3 p)

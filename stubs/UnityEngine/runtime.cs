@@ -167,7 +167,6 @@ namespace UnityEngine
 					string key = Uri.UnescapeDataString(part[1]);
 					string v = Uri.UnescapeDataString(part[2]);
 					if (part[0] == "i") _values[key] = int.Parse(v);
-					else if (part[0] == "f") _values[key] = float.Parse(v, System.Globalization.CultureInfo.InvariantCulture);
 					else _values[key] = v;
 				}
 			}
@@ -180,15 +179,11 @@ namespace UnityEngine
 		}
 		public static int GetInt(string key) { return get(key, 0); }
 		public static int GetInt(string key, int fallback) { return get(key, fallback); }
-		public static float GetFloat(string key) { return get(key, 0f); }
-		public static float GetFloat(string key, float fallback) { return get(key, fallback); }
 		public static string GetString(string key) { return get(key, ""); }
 		public static string GetString(string key, string fallback) { return get(key, fallback); }
 		public static void SetInt(string key, int value) { _values[key] = value; }
-		public static void SetFloat(string key, float value) { _values[key] = value; }
 		public static void SetString(string key, string value) { _values[key] = value; }
 		public static bool HasKey(string key) { return _values.ContainsKey(key); }
-		public static void DeleteKey(string key) { _values.Remove(key); }
 		public static void DeleteAll() { _values.Clear(); }
 		public static void Save()
 		{
@@ -197,9 +192,8 @@ namespace UnityEngine
 			List<string> lines = new List<string>();
 			foreach (KeyValuePair<string, object> p in _values)
 			{
-				string kind = p.Value is int ? "i" : p.Value is float ? "f" : "s";
-				string v = p.Value is float ? ((float)p.Value).ToString("R", System.Globalization.CultureInfo.InvariantCulture) : p.Value.ToString();
-				lines.Add(kind + "\t" + Uri.EscapeDataString(p.Key) + "\t" + Uri.EscapeDataString(v));
+				string kind = p.Value is int ? "i" : "s";
+				lines.Add(kind + "\t" + Uri.EscapeDataString(p.Key) + "\t" + Uri.EscapeDataString(p.Value.ToString()));
 			}
 			File.WriteAllLines(_file, lines);
 		}
@@ -248,7 +242,6 @@ namespace UnityEngine
 	{
 		public Type[] types;
 		public RequireComponentAttribute(Type type) { types = new Type[] { type }; }
-		public RequireComponentAttribute(Type type, Type type2) { types = new Type[] { type, type2 }; }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]

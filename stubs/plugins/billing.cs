@@ -49,7 +49,6 @@ public static class GoogleIAB
 	public static string key;
 	public static List<string> purchases_asked = new List<string>();
 	public static List<string> consumed = new List<string>();
-	public static bool unbound;
 	static bool _pay_next;
 
 	/// <summary>A test's own call: the next purchase is paid, with the product asked for.</summary>
@@ -85,7 +84,7 @@ public static class GoogleIAB
 	}
 
 	public static void consumeProduct(string sku) { consumed.Add(sku); }
-	public static void unbindService() { unbound = true; }
+	public static void unbindService() { }
 
 	public static void reset()
 	{
@@ -94,7 +93,6 @@ public static class GoogleIAB
 		purchases_asked.Clear();
 		consumed.Clear();
 		key = null;
-		unbound = false;
 		_pay_next = false;
 	}
 }

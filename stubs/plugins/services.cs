@@ -25,8 +25,6 @@ public class GameCircleManager : MonoBehaviour
 	public static event Action<string> playerAliasReceivedEvent;
 
 	internal static void ready() { if (serviceReadyEvent != null) serviceReadyEvent(); }
-	/// <summary>Host: the service reports the player's alias.</summary>
-	public static void alias(string name) { if (playerAliasReceivedEvent != null) playerAliasReceivedEvent(name); }
 	public static void reset()
 	{
 		serviceReadyEvent = null;
@@ -89,7 +87,6 @@ public class scheduled_notification
 {
 	public long delay;
 	public string title;
-	public string subtitle;
 	public string text;
 }
 
@@ -100,7 +97,7 @@ public static class EtceteraAndroid
 
 	public static void scheduleNotification(long seconds, string title, string subtitle, string text, string extra)
 	{
-		notifications.Add(new scheduled_notification { delay = seconds, title = title, subtitle = subtitle, text = text });
+		notifications.Add(new scheduled_notification { delay = seconds, title = title, text = text });
 	}
 	/// <summary>Clears every pending notification.</summary>
 	public static void cancelAllNotifications() { notifications.Clear(); }
@@ -166,7 +163,6 @@ public static class GooglePlayDownloader
 	public static int fetches;
 
 	public static void initialize(string public_key) { key = public_key; }
-	public static string GetExpansionFilePath() { return folder; }
 	public static string GetMainOBBPath(string expansion_path) { return Path.Combine(folder, "main." + package_name + ".obb"); }
 	public static bool FileExists(string path) { return path != null && File.Exists(path); }
 	public static void FetchOBB() { fetches++; }
