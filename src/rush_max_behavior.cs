@@ -8,7 +8,6 @@ using UnityEngine;
 public class rush_max_behavior : MonoBehaviour {
 	public max_flight_model_behavior flight_model;
 	public ParticleSystem transform_vfx;
-	public ParticleSystem hurt_vfx;
 	public sfx_jukebox_behavior sfx_jukebox;
 	
 	public float jump_apex_height = 2f;
@@ -142,7 +141,6 @@ public class rush_max_behavior : MonoBehaviour {
 			globals.reset_goal_progress(goal_type_enum.coin_streak);
 			globals.perfect_run = false;
 		}
-		if (hurt_vfx) { hurt_vfx.Play(); }
 		
 		if (globals.max_current_hp < 1) {
 			defeat("collapse");

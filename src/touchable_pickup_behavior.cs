@@ -11,7 +11,6 @@ public class touchable_pickup_behavior : MonoBehaviour {
 	public int quantity = 1;
 	public float lifetime = 6f;
 	public float warning_time = 2f;
-	public GameObject model;
 	public ParticleSystem get_vfx;
 	
 	[HideInInspector] public touchable_pickup_state_enum state = touchable_pickup_state_enum.none;
