@@ -797,7 +797,7 @@ public class combat_maingame_behavior : mission_section_behavior
 		spawn_check();
 		
 		// The win branch keeps running until max stops moving, is no longer transforming and is
-		// back in standard mode; end_section is guarded against running twice by the win check.
+		// back in normal mode; end_section is guarded against running twice by the win check.
 		if(enemies_remaining() < 1 && touchables.Count == 0)
 		{
 			UI_mode = combat_UI_mode_enum.none;
