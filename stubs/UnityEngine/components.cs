@@ -1,7 +1,6 @@
 // Engine stand-in (UnityEngine): the built-in components and assets src/ uses. Animation keeps its
 // states' time; the rest hold and report what is set (nothing is drawn or heard).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine

@@ -1,7 +1,6 @@
 // Engine stand-in (UnityEngine): objects, game objects, components and the transform hierarchy.
 // It plays a built game for the host (tests, example/): no rendering, sound or devices.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
