@@ -24,8 +24,10 @@ public class combat_hazard_behavior : MonoBehaviour {
 
     // Use this for initialization
     void Start () {
-        // Needs a damaged model set; the intact model is optional.
-        damaged_node_model.SetActiveRecursively(false);
+        // Both node models are optional.
+        if ( damaged_node_model ) {
+            damaged_node_model.SetActiveRecursively(false);
+        }
         if ( model.animation ) {
             // Put on layer 2 so the attack plays over lower layers.
             model.animation[attack_animation].layer = 2;    // hard-code layer?

@@ -245,7 +245,7 @@ public class combat_max_behavior : MonoBehaviour {
 			if(state == max_combat_state_enum.dying){ return; }
 			
 			if(ice_block){ ice_block.SetActiveRecursively(value); } else { Debug.LogWarning("frozen called on max with no ice block"); }
-			if(frozen_break_vfx){ frozen_break_vfx.Play(); }
+			if(frozen_break_vfx && !value){ frozen_break_vfx.Play(); }
 			
 			// Thawing always returns to idle, whatever state preceded the freeze.
 			if(value){ state = max_combat_state_enum.frozen; } else { state = max_combat_state_enum.idle; }

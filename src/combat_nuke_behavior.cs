@@ -8,7 +8,7 @@ public class combat_nuke_behavior : combat_hackable_behavior
 	public string countdown_animation;
 
 	public ParticleSystem explosion_vfx;
-	public string explosion_sfx;
+	public string explosion_sfx = "SFX_UI_Console_Explode";
 	
 	float _countdown_start = -1.0f;
 	Material _shader;
@@ -37,12 +37,12 @@ public class combat_nuke_behavior : combat_hackable_behavior
 			{
 				explosion_vfx.Play();
 			}
-			globals.sound_master.play("SFX_UI_Console_Explode");
+			globals.sound_master.play(explosion_sfx);
 			globals.sound_master.play("Speech_FX_Max_Dialogue_Kidding");
 			// Damage of current HP plus one kills when unshielded, since defense is assumed to be
 			// at least 1.
 			globals.combat_maingame.max.get_hurt(globals.max_current_hp + 1);
-			hack_point.abort_hack();
+			if(hack_point){ hack_point.abort_hack(); }
 			enabled = false;
 		} else {
 			// Animation speeds up with elapsed time; e.g. 2 seconds into a 5 second countdown it

@@ -40,7 +40,7 @@ public class earth_elementor_behavior : MonoBehaviour {
 		// Only once both pillars are down and at least one bridge has fallen does the boss pick
 		// melee or its default action.
 		if (_left_pillar.active || _right_pillar.active) return;
-		if (!left_bridge.hidden && !right_bridge.hidden) return;
+		if (left_bridge.hidden && right_bridge.hidden) return;
 		
 		// check if max is on a node
 		if (_maingame.max.current_node == _parent.node) {

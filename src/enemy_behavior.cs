@@ -512,13 +512,13 @@ public class enemy_behavior : MonoBehaviour
 		}
 		else
 		{
-			// Otherwise s distinct random nodes are picked. When node is -1, nothing stops the own
-			// node being chosen.
+			// Otherwise up to s distinct random nodes are picked, one per node at most. When node is
+			// -1, nothing stops the own node being chosen.
 			bool[] t = new bool[maingame.node.Count];	// have we spawned a bullet targeted at this node yet?
 			
 			if (node >= 0) t[node] = true; // no bullets targeted at our own node, ever!
 
-			for (int i = 0; i < s; i++)
+			for (int i = 0; i < s && i < t.Length; i++)
 			{
 				int next = node;
 				// Starting at node forces at least one random draw, since that slot is already

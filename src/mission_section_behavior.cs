@@ -49,7 +49,7 @@ public class mission_section_behavior : MonoBehaviour {
 		// together we have to just verify that every time we create a new one and enforce it. this is especially important for flyto
 		// sections which attach speech sections to token master sections. in theory, if everything went as planned, we would find
 		// that the existing section ref is null here every time.
-		if (globals.current_section && globals.current_section != gameObject) {
+		if (globals.current_section && globals.current_section != this) {
 			globals.current_section.destroy();
 		}
 		

@@ -97,7 +97,7 @@ public class rush_hazard_behavior : MonoBehaviour {
 				globals.mission_UI.sfx_jukebox.play_from_set("SFX_UI_Score_Enemy_Defeated");
 				
 			}
-			else {
+			else if(max.state != max_rush_state_enum.sliding) {
 				
 				// max damage
 				max.get_hurt(damage);

@@ -211,6 +211,7 @@ public partial class rush_maingame_behavior : mission_section_behavior
 		_current_piece.transform.rotation = t.rotation;
 		
 		_current_node = _current_piece.node[0];
+		_next_node = _current_piece.node[1];
 		
 		dolly.position = _current_node.transform.position;
 		dolly.rotation = _current_node.transform.rotation;
@@ -408,6 +409,9 @@ public partial class rush_maingame_behavior : mission_section_behavior
 			return;
 		}
 		
+		// As in splat_check, a node with fewer than three lane flags never blocks.
+		bool walls = _current_node.track_blocked != null && _current_node.track_blocked.Length > 2;
+		
 		if (direction == swipe_direction_enum.left)
 		{
 			bool valid_track = true;
@@ -416,9 +420,9 @@ public partial class rush_maingame_behavior : mission_section_behavior
 			// lane checks the middle flag.
 			if (track < 0)
 				valid_track = false;
-			else if (track == 0 && _current_node.track_blocked[0])
+			else if (track == 0 && walls && _current_node.track_blocked[0])
 				valid_track = false;
-			else if (track > 0 && _current_node.track_blocked[1])
+			else if (track > 0 && walls && _current_node.track_blocked[1])
 				valid_track = false;
 
 			if (valid_track)
@@ -441,9 +445,9 @@ public partial class rush_maingame_behavior : mission_section_behavior
 			
 			if (track > 0)
 				valid_track = false;
-			else if (track == 0 && _current_node.track_blocked[2])
+			else if (track == 0 && walls && _current_node.track_blocked[2])
 				valid_track = false;
-			else if (track < 0 && _current_node.track_blocked[1])
+			else if (track < 0 && walls && _current_node.track_blocked[1])
 				valid_track = false;
 		
 			if (valid_track)
@@ -763,7 +767,10 @@ public partial class rush_maingame_behavior : mission_section_behavior
 		_current_piece.gameObject.SetActiveRecursively(false);
 		
 		for (int i = 0; i < _next_piece.Length; i++)
+		{
 			_next_piece[i].gameObject.SetActiveRecursively(false);
+			Destroy(_next_piece[i].gameObject);
+		}
 		
 		// The landing and end pieces go into a fresh queue. pieces_remaining is set to -1 so
 		// proceed_to_next_piece only drains the queue and then loads the next scene.

@@ -65,6 +65,12 @@ public class combat_rules_test : engine_test
 		host.seconds(2.5f);
 		Assert.Empty(c.bullet);
 		Assert.Equal(4, globals.max_current_hp);
+
+		// off the nodes, a volley of more shots than nodes sends one bullet to each node
+		e.node = -1;
+		e.set_current_action_by_name("attack");
+		e.model.SendMessage("multishot", 5);
+		Assert.Equal(3, c.bullet.Count);
 		no_errors();
 	}
 

@@ -55,19 +55,62 @@ public class pickup_test : engine_test
 		Assert.False(left);
 		Assert.Equal(shields + 1, globals.store_item[store_item_type_enum.consumable_shield].level);
 
-		// a hazard on Max's node hurts him once per harmful window
+		// a hazard on Max's node, with no damaged model, hurts him once per harmful window
 		combat_hazard_behavior hazard = null;
 		host.load(() => {
 			hazard = scenes.build<combat_hazard_behavior>("hazard", c.arena.transform, scenes.shared);
 			hazard.node = c.node[c.max.current_node];
 			hazard.distance = 0;
+			hazard.damaged_node_model = null;
 			hazard.model.animation.add_clip("attack", 1f);
 		});
 		host.frame();
+		Assert.Equal(2, hazard.model.animation["attack"].layer);
 		int hp = globals.max_current_hp;
 		hazard.model.SendMessage("set_harmful", 1);
 		host.frames(3);
 		Assert.Equal(hp - 1, globals.max_current_hp);
+		no_errors();
+	}
+
+	[Fact]
+	public void the_earth_boss_acts_on_its_bridges_only_once_one_has_fallen()
+	{
+		combat_maingame_behavior c = scenes.combat_section(4);
+		enemy_behavior pillar = scenes.enemy_prefab("pillar", 5, null);
+		pillar.special_attributes = new enemy_special_attribute_enum[] { enemy_special_attribute_enum.leave_corpse };
+		enemy_behavior boss = scenes.enemy_prefab("boss", 20, null);
+		host.prefab(() => {
+			earth_elementor_behavior earth = scenes.build<earth_elementor_behavior>("earth", boss.transform);
+			earth.left_node = c.node[1];
+			earth.right_node = c.node[3];
+			foreach (combat_bridge_behavior b in new combat_bridge_behavior[] { earth.left_bridge, earth.right_bridge })
+			{
+				b.hidden_anim = "hidden";
+				b.fall_anim = "fall";
+				scenes.clips(b.model.animation, 0.3f, "hidden", "fall");
+				b.model.animation["hidden"].wrapMode = WrapMode.Loop;
+			}
+			return boss.gameObject;
+		});
+		c.node[1].prespawn = c.node[3].prespawn = pillar.gameObject;
+		c.node[2].prespawn = boss.gameObject;
+		host.frames_until(() => c.running, 300);
+		enemy_behavior e = c.enemy_on_node(2);
+		earth_elementor_behavior elementor = e.GetComponentInChildren<earth_elementor_behavior>();
+		elementor.left_bridge.model.animation.Play("hidden");
+		elementor.right_bridge.model.animation.Play("hidden");
+		host.frame();
+		Assert.Null(c.enemy_on_node(1));
+
+		// both bridges still hidden: the boss keeps its action
+		e.set_current_action_by_name("attack");
+		elementor.SendMessage("check_bridges");
+		Assert.Equal("attack", e.current_action.name);
+		// one fallen: the boss, away from Max, goes back to its default action
+		elementor.left_bridge.fall();
+		elementor.SendMessage("check_bridges");
+		Assert.Equal("default", e.current_action.name);
 		no_errors();
 	}
 }

@@ -123,7 +123,8 @@ public class rush_rules_test : engine_test
 	[Fact]
 	public void a_jump_or_a_slide_passes_a_hazard_in_its_posture_and_running_into_it_hurts()
 	{
-		rush_maingame_behavior r = scenes.rush_section(20);
+		rush_path_behavior open = scenes.piece("open", 3, p => p.node.ForEach(n => n.track_blocked = new bool[0]));
+		rush_maingame_behavior r = scenes.rush_section(20, open);
 		rush_hazard_behavior h = null;
 		host.load(() => {
 			h = scenes.build<rush_hazard_behavior>("hazard", r.transform);
@@ -135,6 +136,13 @@ public class rush_rules_test : engine_test
 		});
 		host.frame();
 		int hp = globals.max_current_hp;
+
+		// a node with no lane flags never blocks a lane change
+		host.frames_until(() => r.dolly.position.z > 21, 600);
+		scenes.swipe(new Vector2(-200, 0));
+		Assert.Equal(-1, r.track);
+		scenes.swipe(new Vector2(200, 0));
+		Assert.Equal(0, r.track);
 
 		scenes.swipe(new Vector2(0, 200));
 		Assert.Equal(max_rush_state_enum.jumping, r.max.state);
@@ -154,6 +162,9 @@ public class rush_rules_test : engine_test
 		h.trigger();
 		Assert.Equal(hp, globals.max_current_hp);
 		Assert.True(globals.mission_score >= score + 25);
+		h.slide_points = 0;
+		h.trigger();
+		Assert.Equal(hp, globals.max_current_hp);
 		host.seconds(1);
 
 		h.trigger();
@@ -165,12 +176,18 @@ public class rush_rules_test : engine_test
 	[Fact]
 	public void a_shield_takes_a_wall_crash_and_without_hp_to_spare_the_crash_ends_the_run()
 	{
-		rush_path_behavior wall = scenes.piece("wall", 3, p => p.node[1].track_blocked = new bool[] { false, true, false });
+		rush_path_behavior wall = scenes.piece("wall", 3, p => {
+			p.node[0].track_blocked = new bool[] { false, true, false };
+			p.node[1].transform.localPosition = new Vector3(5, 0, 10);
+		});
 		rush_maingame_behavior r = scenes.rush_section(20, wall, wall);
 		globals.max_shielded = true;
 		host.frames_until(() => !globals.max_shielded, 300);
 		Assert.Equal(globals.max_maximum_hp, globals.max_current_hp);
 		Assert.Equal(max_rush_state_enum.running, r.max.state);
+		// the run goes on along the safe piece, not toward the crashed piece's next node
+		host.frames(10);
+		Assert.Equal(0f, r.dolly.position.x);
 
 		globals.max_current_hp = globals.SPLAT_DAMAGE;
 		globals.set_tutorial_step_finished(tutorial_step_enum.results);
