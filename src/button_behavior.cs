@@ -79,7 +79,7 @@ public class button_behavior : MonoBehaviour {
 	
 	public bool disabled {
 		get {
-			return !uibutton.isEnabled;
+			return uibutton && !uibutton.isEnabled;
 		}
 		set {
 			if(uibutton) {

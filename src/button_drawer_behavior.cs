@@ -22,6 +22,8 @@ public class button_drawer_behavior : MonoBehaviour {
 				// Playing forward, resetting and playing in reverse returns the tween to its from
 				// position, which matches _open being false.
 				_open = false;
+				if(!_tween)
+					_tween = GetComponent<TweenPosition>();
 				_tween.Play(true);
 				_tween.Reset();
 				_tween.Play(false);
@@ -44,14 +46,14 @@ public class button_drawer_behavior : MonoBehaviour {
 	
 	public void close() {
 		_open = false;
+		if(!_tween)
+			_tween = GetComponent<TweenPosition>();
 		_tween.Play(_open);
 		globals.sound_master.play(close_sfx);
 	}
 	
 	private bool _open;
 	private void Update () {
-		// close() and the active setter use _tween without fetching it, so this or to_x must have
-		// run first.
 		if(!_tween)
 			_tween = GetComponent<TweenPosition>();		
 		if(button.clicked) {

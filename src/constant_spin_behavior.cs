@@ -8,7 +8,7 @@ public class constant_spin_behavior : MonoBehaviour {
 	private float _previous_time;
 	
 	private void Start() {
-		_previous_time = Time.time;
+		_previous_time = Time.realtimeSinceStartup;
 		// Only spinning axes get a random start angle; axes with zero speed keep their set angle.
 		float x = randomStartRot && speed.x != 0 ? Random.Range(0, 360) : transform.eulerAngles.x;
 		float y = randomStartRot && speed.y != 0 ? Random.Range(0, 360) : transform.eulerAngles.y;

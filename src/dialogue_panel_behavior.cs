@@ -65,6 +65,7 @@ public class dialogue_panel_behavior : MonoBehaviour {
 		set {
 			_dialogue = value;
 			_page = -1; // advance_dialogue moves to the first page
+			gameObject.SetActiveRecursively(true);
 			showing = true;
 			advance_dialogue();
 		}

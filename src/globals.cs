@@ -243,7 +243,7 @@ public class globals
 	}
 	public static void set_tutorial_step_finished(tutorial_step_enum s) {
 		if (_tutorial_step_finished == null || _tutorial_step_finished.Length < 1) {
-			_tutorial_step_finished = new bool[System.Enum.GetNames(typeof(tutorial_step_enum)).Length];
+			tutorial_step_finished(s);
 		}
 		if (!_tutorial_step_finished[(int)s]) {
 			_tutorial_step_finished[(int)s] = true;
@@ -271,7 +271,7 @@ public class globals
 			return;
 		}
 		if (_ultralink_collected == null || _ultralink_collected.Length < 1) {
-			_ultralink_collected = new bool[globals.TOTAL_ULTRALINKS];
+			ultralink_collected(n);
 		}
 		_ultralink_collected[n] = true;
 		PlayerPrefs.SetInt("ultralink_collected_" + n.ToString(), 1);

@@ -79,7 +79,7 @@ public class goals_panel_behavior : MonoBehaviour {
 			prize_pip[i].transform.localPosition = new Vector3(pip_width * i, 0, 0);
 			// Pips below the stored progress are lit, so a progress of 2 lights pips 0 and 1.
 			prize_pip[i].lit = i < globals.goal_prize_progress;
-			if (i > globals.PRIZE_PROGRESS_MAX) {
+			if (i >= globals.PRIZE_PROGRESS_MAX) {
 				prize_pip[i].gameObject.SetActiveRecursively(false);
 				Debug.LogWarning("there are more prize pips than globals.PRIZE_PROGRESS_MAX for some reason.");
 			}

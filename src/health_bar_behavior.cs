@@ -105,12 +105,11 @@ public class health_bar_behavior : MonoBehaviour {
 			_current_pip++;
 			_hp_change_countdown = 0;
 		} else if (_current_pip > globals.max_current_hp) {
-			// Loss vfx plays at the pip being emptied, and only if that index is below max HP so
-			// it stays within the list.
-			if (_current_pip < globals.max_maximum_hp) {
+			// Loss vfx plays at the pip being emptied, and only if that pip is within the list.
+			if (_current_pip <= globals.max_maximum_hp) {
 				if (hp_loss_vfx) {
 					if (_current_pip > 0) {
-						hp_loss_vfx.transform.position = pip[_current_pip].transform.position + new Vector3(0,0,-0.25f);
+						hp_loss_vfx.transform.position = pip[_current_pip - 1].transform.position + new Vector3(0,0,-0.25f);
 					} else {
 						hp_loss_vfx.transform.position = pip[0].transform.position + new Vector3(0,0,-0.25f);
 					}

@@ -44,8 +44,8 @@ public class language_panel_behavior : MonoBehaviour {
 
 	void Update() {
 		for (int i = 0; i < button.Length; i++) {
-			if (button[i].clicked) {
-				// Assumes button i has a language; the choice is saved so it survives restarts.
+			if (button[i].clicked && i < Localization.instance.languages.Length) {
+				// A button with no language does nothing; the choice is saved so it survives restarts.
 				Localization.instance.currentLanguage = Localization.instance.languages[i].name;
 				PlayerPrefs.SetString("language",Localization.instance.currentLanguage);
 				globals.sound_master.play("SFX_UI_Main_Menu_Button_Selected");

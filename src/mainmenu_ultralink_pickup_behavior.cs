@@ -32,9 +32,8 @@ public class mainmenu_ultralink_pickup_behavior : MonoBehaviour
 			if (_ready)
 			{
 				panel.init();
+				enabled = false;
 			}
-			// Also turns off when the model was never seen active, so it never calls init.
-			enabled = false;
 		}
 	}
 }

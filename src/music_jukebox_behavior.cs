@@ -64,6 +64,7 @@ public class music_jukebox_behavior : MonoBehaviour {
 public void fade_out( float f = -1 ) {
 	target_volume = 0;
 	last_volume = audio.volume;
+	volume_progress = 0;
 	if (f > -1) {
 		fade_speed = f;	
 		}

@@ -68,9 +68,10 @@ public class results_UI_behavior : MonoBehaviour
 			_score_counter_increment = globals.mission_score / 3f;	//to tweak the time, just multiply this by delta time
 			
 			//add the currency for the stars earned
-			int earned_currency = 0;
-			// Only i = 1 and 2 are checked. The last threshold passed wins, so the reward is
-			// cumulative rather than summed; cumulative_reward(0) is never granted by this loop.
+			// The first star comes with every victory, so its reward is the least paid. Only i = 1
+			// and 2 are checked; the last threshold passed wins, so the reward is cumulative rather
+			// than summed.
+			int earned_currency = globals.current_mission.cumulative_reward( 0 );
 			for( int i = 1; i < 3; i++ )
 				if( globals.mission_score > globals.current_mission.score_threshold( i - 1 ) )	//note it goes 1, 2
 					earned_currency = globals.current_mission.cumulative_reward( i );

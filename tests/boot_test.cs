@@ -85,7 +85,7 @@ public class boot_test : engine_test
 		GameObject g = new GameObject("language panel");
 		g.active = false;
 		language_panel_behavior panel = g.AddComponent<language_panel_behavior>();
-		panel.button = new button_behavior[] { scenes.button("b0", g.transform), scenes.button("b1", g.transform) };
+		panel.button = new button_behavior[] { scenes.button("b0", g.transform), scenes.button("b1", g.transform), scenes.button("b2", g.transform), scenes.button("spare", g.transform) };
 		g.active = true;
 		host.frame();
 		Assert.Equal("French button", panel.button[1].name);
@@ -97,6 +97,10 @@ public class boot_test : engine_test
 		Assert.Equal("French", PlayerPrefs.GetString("language"));
 		Assert.Equal("Francais", panel.button[1].label.text);
 		Assert.Equal(Color.gray, panel.button[0].background.color);
+		// a button beyond the loaded languages does nothing
+		scenes.click(panel.button[3]);
+		host.frame();
+		Assert.Equal("French", l.currentLanguage);
 
 		// the next boot uses it, whatever the system language
 		l.currentLanguage = "English";

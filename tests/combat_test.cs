@@ -37,6 +37,7 @@ public class combat_rules_test : engine_test
 	static combat_maingame_behavior running(params GameObject[] spawn)
 	{
 		combat_maingame_behavior c = scenes.combat_section(3, spawn);
+		globals.mission_UI.health_bar.pip_h_spacing = 10;
 		host.frames_until(() => c.running, 200);
 		return c;
 	}
@@ -65,6 +66,9 @@ public class combat_rules_test : engine_test
 		host.seconds(2.5f);
 		Assert.Empty(c.bullet);
 		Assert.Equal(4, globals.max_current_hp);
+		// the loss effect marks the pip that was emptied
+		health_bar_behavior bar = globals.mission_UI.health_bar;
+		Assert.Equal(bar.transform.position.x + 40, bar.hp_loss_vfx.transform.position.x, 3);
 
 		// off the nodes, a volley of more shots than nodes sends one bullet to each node
 		e.node = -1;
@@ -124,6 +128,7 @@ public class combat_rules_test : engine_test
 		combat_maingame_behavior c = scenes.combat_section(3, scenes.enemy_prefab("brute", 5, null).gameObject);
 		starting_dialogue_behavior start = c.gameObject.AddComponent<starting_dialogue_behavior>();
 		start.dialogue = new dialogue_entry_class[] { new dialogue_entry_class { text = "welcome", sfx = "" } };
+		globals.mission_UI.dialogue_panel.gameObject.SetActiveRecursively(false);
 		host.frames_until(() => globals.mission_UI.dialogue_panel.showing, 200);
 		Assert.True(start.done);
 		Assert.Equal("dialogue welcome", globals.mission_UI.dialogue_panel.message.text);

@@ -8,8 +8,10 @@ public class menu_test : engine_test
 	{
 		scenes.boot();
 		main_menu_behavior m = scenes.main_menu();
+		m.mute_buttons.gameObject.SetActiveRecursively(false);
 		host.frames(2);
 		no_errors();
+		Assert.True(m.mute_buttons.gameObject.active);
 		Assert.Equal(main_menu_camera_pos_enum.home, m.current_camera_pos);
 
 		scenes.click(m.mission_button);

@@ -53,6 +53,17 @@ public class results_test : engine_test
 	}
 
 	[Fact]
+	public void a_victory_below_the_first_threshold_pays_the_first_stars_reward()
+	{
+		results_UI_behavior ui = results(mission_result_enum.victory, 500);
+		host.seconds(5);
+		Assert.Equal(globals.STARTING_CURRENCY + 100, globals.currency);
+		Assert.True(ui.star[0].factor > 0 && ui.star[1].factor == 0);
+		Assert.Equal("100", ui.currency_label.text);
+		no_errors();
+	}
+
+	[Fact]
 	public void a_defeat_shows_the_progress_keeps_the_best_score_and_retry_restarts_the_mission()
 	{
 		PlayerPrefs.SetInt("mission_score 0", 3000);

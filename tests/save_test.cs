@@ -29,6 +29,9 @@ public class save_test : engine_test
 		restart();
 		Assert.Equal(0, globals.mission_count);
 		PlayerPrefs.file = file;
+		// a new flag set before any is read keeps the saved ones
+		globals.set_ultralink_collected(6);
+		globals.set_tutorial_step_finished(tutorial_step_enum.health);
 		scenes.boot();
 		Assert.Equal(globals.STARTING_CURRENCY + 400, globals.currency);
 		Assert.Equal(3, globals.store_item[store_item_type_enum.turborang].level);

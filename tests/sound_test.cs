@@ -35,6 +35,9 @@ public class sound_test : engine_test
 		host.seconds(1);
 		Assert.Equal("Music_Mission", music.audio.clip.name);
 		Assert.Equal(1f, music.audio.volume, 2);
+		globals.fade_out_music(1f);
+		host.frames(3);
+		Assert.InRange(music.audio.volume, 0.5f, 0.99f);
 
 		AudioSource sfx = globals.sound_master.audio;
 		scenes.click(m.mission_button);

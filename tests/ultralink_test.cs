@@ -56,6 +56,22 @@ public class ultralink_test : engine_test
 		panel = vault();
 		select(panel, 2);
 		Assert.Equal("ultralink code\n[00ffff]SET0[-]", panel.code_label.text);
+
+		// a menu pickup whose model shows only after a few frames refreshes the vault once taken
+		ultralink_behavior menu_pickup = null;
+		host.load(() => {
+			menu_pickup = scenes.build<ultralink_behavior>("menu ultralink");
+			menu_pickup.number = 4;
+			menu_pickup.start_inactive = false;
+			menu_pickup.gameObject.AddComponent<mainmenu_ultralink_pickup_behavior>().panel = panel;
+			menu_pickup.model.SetActiveRecursively(false);
+		});
+		host.frames(2);
+		menu_pickup.model.SetActiveRecursively(true);
+		host.frame();
+		UICamera.press(menu_pickup.button.gameObject);
+		host.frames(2);
+		Assert.True(panel.ultralink[4].model_showing);
 		no_errors();
 	}
 }
