@@ -7,8 +7,8 @@ public class enemy_model_behavior : animated_model_behavior {
 	[HideInInspector] public bool test_hit = false;
 	
 	/// <summary>
-	/// The second argument looks like the animation layer: 0 for looping movement such as walk, 1
-	/// for actions that play over it. A third argument sets an extra value for a few clips.
+	/// The second argument is the animation layer: 0 for looping movement such as walk, 1 for
+	/// actions that play over it. A third argument sets the playback speed of a few clips.
 	/// </summary>
 	private void setup_animations() {
 		set_animation_properties("impact_hi",1);

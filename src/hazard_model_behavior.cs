@@ -14,7 +14,7 @@ public class hazard_model_behavior : animated_model_behavior {
 	private void play_sfx_from_set(string s) { play_sfx_on_self_once(s);}
 	
 	private void reset_last_sfx_set(){
-		// Clearing the inherited last set presumably lets the same set play again.
+		// Clearing the inherited last set lets the same set play again.
 		_last_sfx_set = string.Empty;
 	}
 

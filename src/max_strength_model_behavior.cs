@@ -51,8 +51,7 @@ public class max_strength_model_behavior : animated_model_behavior {
 	}
 	
 	public void update_watcher() {
-		// The watcher is created once and parented to the arena, presumably so it is removed with
-		// the arena.
+		// The watcher is created once and parented to the arena, so it is removed with the arena.
 		if(!watcher) {
 			GameObject a = new GameObject();
 			a.name = "watcher";
