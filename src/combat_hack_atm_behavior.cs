@@ -8,7 +8,7 @@ public class combat_hack_atm_behavior : combat_hackable_behavior {
     public int reward       = 100;
     
 
-    private Material _shader            = null;
+    private Material _material            = null;
 
     public override void Activate() {
         // No fountain without a prefab or with no reward.
@@ -25,10 +25,10 @@ public class combat_hack_atm_behavior : combat_hackable_behavior {
     }
 
     void set_model_color( Color c ) {
-        if ( ! _shader ) {
-            _shader = model.GetComponentInChildren<MeshRenderer>().materials[0];            
+        if ( ! _material ) {
+            _material = model.GetComponentInChildren<MeshRenderer>().materials[0];            
         }
 
-        _shader.SetColor ("_Color", c);
+        _material.SetColor ("_Color", c);
     }
 }

@@ -9,7 +9,7 @@ public class combat_hack_drainer_behavior : combat_hackable_behavior {
 	public	LineRenderer	beam2			= null;
 	public	Transform		beam2_anchor	= null;
 	
-	private Material _shader            = null;
+	private Material _material            = null;
 
 	private int _spawn_index	= 0;
 
@@ -83,10 +83,10 @@ public class combat_hack_drainer_behavior : combat_hackable_behavior {
 
 
     void set_model_color( Color c ) {
-        if ( ! _shader ) {
-            _shader = model.GetComponentInChildren<MeshRenderer>().materials[0];            
+        if ( ! _material ) {
+            _material = model.GetComponentInChildren<MeshRenderer>().materials[0];            
         }
 
-        _shader.SetColor ("_Color", c);
+        _material.SetColor ("_Color", c);
     }
 }

@@ -11,12 +11,12 @@ public class combat_nuke_behavior : combat_hackable_behavior
 	public string explosion_sfx = "SFX_UI_Console_Explode";
 	
 	float _countdown_start = -1.0f;
-	Material _shader;
+	Material _material;
 
 	void set_model_color(Color c)
 	{
-		if(!_shader){ _shader = model.GetComponentInChildren<MeshRenderer>().materials[0]; }
-		_shader.SetColor("_Color",c);
+		if(!_material){ _material = model.GetComponentInChildren<MeshRenderer>().materials[0]; }
+		_material.SetColor("_Color",c);
 	}
 	
 	void Update()
