@@ -84,7 +84,7 @@ public class hack_point_behavior : MonoBehaviour {
       {
          // getting the hack tool upgrade boosts the chances of a pickup spawning.
          // all the various sources are summed up.
-         float spawn_chance = 2 + (8 * (float)globals.store_item[store_item_type_enum.steel_hack].total_value / (float)globals.store_item[store_item_type_enum.steel_hack].max_level) + hackable.pickup_spawn_bonus;
+         float spawn_chance = 2 + (8 * globals.store_item[store_item_type_enum.steel_hack].total_value / globals.store_item[store_item_type_enum.steel_hack].max_level) + hackable.pickup_spawn_bonus;
 
          if (Random.Range(0, 100) < spawn_chance)
          {

@@ -31,10 +31,10 @@ public class pickup_behavior : MonoBehaviour {
 	public void reset() {
 		gameObject.SetActiveRecursively(true);
 		if(GetComponent<constant_spin_behavior>()) {
-			transform.eulerAngles = new Vector3(0f, (float)(Random.Range(0, 360)), 0f);
+			transform.eulerAngles = new Vector3(0f, Random.Range(0, 360), 0f);
 		} else {
 			if(model.GetComponent<constant_spin_behavior>()) {
-				model.transform.eulerAngles = new Vector3(0f, (float)(Random.Range(0, 360)), 0f);
+				model.transform.eulerAngles = new Vector3(0f, Random.Range(0, 360), 0f);
 			}
 			transform.localRotation = Quaternion.identity;
 		}
@@ -117,8 +117,8 @@ public class pickup_behavior : MonoBehaviour {
 		}
 		
 		if(pop_type > 0) {
-			Vector2 screen_pos = (Vector2)globals.mission_camera.camera.WorldToScreenPoint(transform.position);
-			globals.mission_UI.new_flying_coin(screen_pos, (pop_type > 1)? true : false);
+			Vector2 screen_pos = globals.mission_camera.camera.WorldToScreenPoint(transform.position);
+			globals.mission_UI.new_flying_coin(screen_pos, pop_type > 1);
 		}
 	}
 	

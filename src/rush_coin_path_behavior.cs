@@ -155,12 +155,12 @@ public class rush_coin_path_behavior : MonoBehaviour {
 		
 	}
 	
-	private Vector3 GetPickupLocation(rush_coin_path_template tmp, int index, float extraOffsetX = 0, float extraOffsetY = 0, float extraOffsetZ = 0)
+	private Vector3 GetPickupLocation(rush_coin_path_template template, int index, float extraOffsetX = 0, float extraOffsetY = 0, float extraOffsetZ = 0)
 	{
 		// x is in half-track units, so x = 1 on a 5-wide track gives 2.5 from the centre.
-		float pickupLocationX = (tmp.pickupLocations[index].x / 2f) * globals.rush_maingame.current_track_width + extraOffsetX;
-		float pickupLocationY = tmp.pickupLocations[index].y + extraOffsetY;
-		float pickupLocationZ = tmp.pickupLocations[index].z + extraOffsetZ;// any meters ahead		
+		float pickupLocationX = (template.pickupLocations[index].x / 2f) * globals.rush_maingame.current_track_width + extraOffsetX;
+		float pickupLocationY = template.pickupLocations[index].y + extraOffsetY;
+		float pickupLocationZ = template.pickupLocations[index].z + extraOffsetZ;// any meters ahead		
 		
 		Vector3 loc = new Vector3(pickupLocationX,pickupLocationY, pickupLocationZ);
 		return transform.position + transform.rotation * loc;

@@ -51,11 +51,11 @@ public class strength_tilt_behavior : MonoBehaviour {
         int t = 0;
         for (int i = 0; i < a; i++) {
             if (i > target.Count - 1) {
-                strength_tilt_target_behavior leg = Instantiate(target[0]) as strength_tilt_target_behavior;
-                leg.transform.parent = target[0].transform.parent;
-                leg.transform.localScale = Vector3.one;
-                leg.name = "target " + i.ToString();
-                target.Add(leg);
+                strength_tilt_target_behavior new_target = Instantiate(target[0]) as strength_tilt_target_behavior;
+                new_target.transform.parent = target[0].transform.parent;
+                new_target.transform.localScale = Vector3.one;
+                new_target.name = "target " + i.ToString();
+                target.Add(new_target);
             }
             int s;
             do {

@@ -19,14 +19,14 @@ public class strength_tilt_target_behavior : MonoBehaviour {
             held_sprite.fillAmount = value;
             if (value >= 1) {
                 if (coin) {
-                    globals.mission_UI.new_flying_coin_from_UI((Vector2)transform.position, true, 20);
+                    globals.mission_UI.new_flying_coin_from_UI(transform.position, true, 20);
                     globals.change_currency(coin_value, true);
                     globals.sound_master.play("SFX_UI_Collect_Copper_Canyon_Coin_Gold");
                 } else {
                     globals.sound_master.play("SFX_Grapple_Target_Pop");
                 }
 
-                globals.mission_UI.play_tap_vfx((Vector2)transform.position);
+                globals.mission_UI.play_tap_vfx(transform.position);
                 active = false;
             }
         }

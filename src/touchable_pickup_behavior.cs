@@ -40,7 +40,7 @@ public class touchable_pickup_behavior : MonoBehaviour {
 		globals.store_item[item].level += quantity;
 		globals.save_store_items();
 		if (get_vfx) { get_vfx.Play(); }
-		globals.mission_UI.start_flying_consumable(type, (Vector2)globals.mission_camera.camera.WorldToScreenPoint(transform.position));
+		globals.mission_UI.start_flying_consumable(type, globals.mission_camera.camera.WorldToScreenPoint(transform.position));
 		globals.mission_UI.consumable_button_panel.update_quantities();
 		state = touchable_pickup_state_enum.expired;
 		leave();
