@@ -470,9 +470,8 @@ public class combat_maingame_behavior : mission_section_behavior
 	void check_turbo_pulse()
 	{
 		if( max.moving || max.state != max_combat_state_enum.idle ) return;
-		// Element 0 of turbo_fill is the pulse meter; it must be full (1.0) before a pulse can
-		// fire.
-		if(globals.mission_UI.turbo_button_panel.turbo_pulse_button.pressed && globals.turbo_fill[0] >= 1.0f){
+		// The pulse meter must be full (1.0) before a pulse can fire.
+		if(globals.mission_UI.turbo_button_panel.turbo_pulse_button.pressed && globals.turbo_fill[(int)turbo_move_enum.pulse] >= 1.0f){
 			if(solo_steel.active){
 				globals.mission_UI.play_turbo_unavailable();
 			} else {
@@ -595,7 +594,7 @@ public class combat_maingame_behavior : mission_section_behavior
 			}
 		}
 		
-		globals.turbo_fill[0] = 0.0f;
+		globals.turbo_fill[(int)turbo_move_enum.pulse] = 0.0f;
 	}
 	
 	public void fire_turborang(enemy_behavior target_enemy)
@@ -607,7 +606,7 @@ public class combat_maingame_behavior : mission_section_behavior
 		max.lookat_ignore_y(target_enemy.transform.position);
 		max.state = max_combat_state_enum.throwing_turborang;
 		turborang.target_enemy = target_enemy;
-		globals.turbo_fill[2] = 0.0f;
+		globals.turbo_fill[(int)turbo_move_enum.turborang] = 0.0f;
 		max.sfx_jukebox.play_from_set("SFX_Unit_Max_Special_Large_Steel_Blast");
 		
 	}
@@ -615,7 +614,7 @@ public class combat_maingame_behavior : mission_section_behavior
 	void start_turbo_teamup()
 	{
 		solo_steel.go_fight();
-		globals.turbo_fill[1] = 1.0f;
+		globals.turbo_fill[(int)turbo_move_enum.team] = 1.0f;
 	}
 	
 	public bool grapple_available(int n)

@@ -365,7 +365,7 @@ public class combat_max_behavior : MonoBehaviour {
 		}
 	}
 	
-	public void move_to(combat_node_behavior n, bool d = false)
+	public void move_to(combat_node_behavior n, bool dodge = false)
 	{
 		// A new move is refused until the current one finishes.
 		if(moving){ return; }
@@ -376,7 +376,7 @@ public class combat_max_behavior : MonoBehaviour {
 		
 		_move_progress = 0.0f;
 				
-		if(d){
+		if(dodge){
 			_dodging = true;
 		} else {
 			_dodging = false;

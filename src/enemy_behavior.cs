@@ -438,8 +438,8 @@ public class enemy_behavior : MonoBehaviour
       // and are aimed at this enemy's own node.
       if (b.trajectory == bullet_trajectory_enum.vertical)
       {
-	      Vector3 ln = maingame.node[to].transform.position + new Vector3(0,20,0);
-	      maingame.new_bullet(b, ln, to);
+	      Vector3 from = maingame.node[to].transform.position + new Vector3(0,20,0);
+	      maingame.new_bullet(b, from, to);
       }
       else if (b.trajectory == bullet_trajectory_enum.suck)
       {

@@ -296,7 +296,7 @@ public partial class rush_maingame_behavior : mission_section_behavior
 				
 				// For example, with 20 pieces the divisor is 21. After the first decrement,
 				// progress is 1 - 19/21 ≈ 0.095.
-				globals.section_progress = 1f - (((float)pieces_remaining)/_starting_pieces_remaining);
+				globals.section_progress = 1f - (pieces_remaining/_starting_pieces_remaining);
 				
 				_current_node.trigger();
 				
@@ -578,23 +578,23 @@ public partial class rush_maingame_behavior : mission_section_behavior
 			_daily_challenge_pickup_dropped = true;
 		}
 		
-		bool created_new = false;
+		bool reused = false;
 		
 		for (int i = 0; i < _pickup_pool.Count; i++)
 		{
 			// Stops after the first free pickup of the matching type is reused.
-			if (created_new)
+			if (reused)
 				break;
 			
 			if (_pickup_pool[i].type == t && !_pickup_pool[i].active)
 			{
 				_pickup_pool[i].reset();
 				_pickup_pool[i].initialize(v, parent_transform);
-				created_new = true;
+				reused = true;
 			}
 		}
 		
-		if (!created_new)
+		if (!reused)
 		{
 			pickup_behavior pu = null;
 			
@@ -644,7 +644,7 @@ public partial class rush_maingame_behavior : mission_section_behavior
 		if (!projectile_prefab || !start_point || !end_point)
 			return;
 		
-		bool created_new = false;
+		bool reused = false;
 		
 		// A fresh pool has nothing to reuse, so the scan is skipped.
 		if (_bullet_pool == null)
@@ -655,7 +655,7 @@ public partial class rush_maingame_behavior : mission_section_behavior
 		{
 			for (int i = 0; i < _bullet_pool.Count; i++)
 			{
-				if (created_new)
+				if (reused)
 					break;
 				
 				// Bullets are matched by type_tag, not by prefab reference.
@@ -667,12 +667,12 @@ public partial class rush_maingame_behavior : mission_section_behavior
 					
 					_bullet_pool[i].reset();
 					
-					created_new = true;
+					reused = true;
 				}
 			}
 		}
 		
-		if (!created_new)
+		if (!reused)
 		{
 			rush_bullet_behavior p = Instantiate(projectile_prefab) as rush_bullet_behavior;
 			p.transform.parent = _pickup_container;
