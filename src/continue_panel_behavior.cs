@@ -113,13 +113,13 @@ public class continue_panel_behavior : MonoBehaviour {
 				globals.mission_UI.goals_panel.check_goals(mission_result_enum.defeat);
 			}
 			else if(no_button.clicked && _tween.tweenFactor >= 1) {
-				globals.mission_UI.play_tap_vfx((Vector2)no_button.transform.position);
+				globals.mission_UI.play_tap_vfx(no_button.transform.position);
 				globals.sound_master.play("SFX_UI_Main_Menu_Button_Back_Selected");
 				active = false;
 				globals.mission_UI.goals_panel.check_goals(mission_result_enum.defeat);
 			}
 			else if(yes_button.clicked && _tween.tweenFactor >= 1) {
-				globals.mission_UI.play_tap_vfx((Vector2)yes_button.transform.position);
+				globals.mission_UI.play_tap_vfx(yes_button.transform.position);
 				globals.sound_master.play("SFX_UI_Main_Menu_Button_Level_Selected");
 				globals.sound_master.play("Speech_FX_Max_Dialogue_Start");
 				

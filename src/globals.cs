@@ -898,16 +898,16 @@ public class globals
 	public static void increase_turbo_fills() {
 		float turbo_recharge_time = 0;
 		// Pulse
-		if (turbo_fill[0] < 1f) {
+		if (turbo_fill[(int)turbo_move_enum.pulse] < 1f) {
 			// The recharge time shortens by 0.5 s per upgrade level. For example, level 2 gives 10
-			// - 1 = 9 seconds to fill from 0 to 1. Slot 0 is the pulse and slot 2 the disc.
+			// - 1 = 9 seconds to fill from 0 to 1.
 			turbo_recharge_time = TURBO_COOLDOWN_DURATION - store_item[store_item_type_enum.turbo_pulse].level * .5f;
-			turbo_fill[0] += Time.deltaTime / turbo_recharge_time;
+			turbo_fill[(int)turbo_move_enum.pulse] += Time.deltaTime / turbo_recharge_time;
 		}
 		// Disc
-		if (turbo_fill[2] < 1f) {
+		if (turbo_fill[(int)turbo_move_enum.turborang] < 1f) {
 			turbo_recharge_time = TURBO_COOLDOWN_DURATION - store_item[store_item_type_enum.turborang].level * .5f;
-			turbo_fill[2] += Time.deltaTime / turbo_recharge_time;
+			turbo_fill[(int)turbo_move_enum.turborang] += Time.deltaTime / turbo_recharge_time;
 		}
 	}
 	public static void maximize_turbo_fills() {
@@ -1096,7 +1096,7 @@ public class globals
 		Vector3 over = v2 - v1;
 		// Atan2 of x over z gives the yaw in degrees measured from +z toward +x, which matches
 		// Unity's Y rotation.
-		return Mathf.Atan2(over.x, over.z) * 57.29578f;// * (180/pi)
+		return Mathf.Atan2(over.x, over.z) * Mathf.Rad2Deg;
 	}
 	public static Vector2 xz(Vector3 v) {
 		return new Vector2(v.x, v.z);

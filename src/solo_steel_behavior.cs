@@ -160,7 +160,7 @@ public class solo_steel_behavior:MonoBehaviour {
         // per second.
         _hack_point.progress += Time.deltaTime * ( 1.0f + globals.store_item[ store_item_type_enum.steel_hack ].total_value / globals.store_item[ store_item_type_enum.steel_hack ].max_level );
       }
-    } else if ( globals.turbo_fill[ 1 ] <= 0.0f ) {
+    } else if ( globals.turbo_fill[ (int)turbo_move_enum.team ] <= 0.0f ) {
         _returning = true;
         move_to( maingame.max.transform.position );
     } else if ( ! moving ) {

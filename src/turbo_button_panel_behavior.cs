@@ -33,9 +33,9 @@ public class turbo_button_panel_behavior : MonoBehaviour {
 			globals.maximize_turbo_fills();
 		}
 		
-		turbo_pulse_button.fill = globals.turbo_fill[0];
+		turbo_pulse_button.fill = globals.turbo_fill[(int)turbo_move_enum.pulse];
 		if( turborang_button ) {
-			turborang_button.fill = globals.turbo_fill[2];
+			turborang_button.fill = globals.turbo_fill[(int)turbo_move_enum.turborang];
 		}
 		if(turbo_pulse_button.fill < 1f) {
 			turbo_pulse_button.disabled = true;

@@ -212,7 +212,7 @@ public class tutorial_element_behavior : MonoBehaviour
 			{
 				// Keeps the first turbo gauge full while the pulse step is shown, so the move is
 				// always available.
-				globals.turbo_fill[0] = 1.0f;
+				globals.turbo_fill[(int)turbo_move_enum.pulse] = 1.0f;
 			}
 			break;
 		
@@ -228,7 +228,7 @@ public class tutorial_element_behavior : MonoBehaviour
 			else
 			{
 				// Keeps the third turbo gauge full for the turborang step.
-				globals.turbo_fill[2] = 1.0f;
+				globals.turbo_fill[(int)turbo_move_enum.turborang] = 1.0f;
 			}
 			break;
 		}

@@ -91,12 +91,12 @@ public class combat_rules_test : engine_test
 		Assert.Equal(2, c.bullet.Count);
 
 		UICamera.release(globals.mission_UI.turbo_button_panel.turbo_pulse_button.gameObject);
-		globals.turbo_fill[0] = 1f;
+		globals.turbo_fill[(int)turbo_move_enum.pulse] = 1f;
 		host.frame();
 		UICamera.press(globals.mission_UI.turbo_button_panel.turbo_pulse_button.gameObject);
 		host.frames(2);
 		Assert.Empty(c.bullet);
-		Assert.True(globals.turbo_fill[0] < 0.1f);
+		Assert.True(globals.turbo_fill[(int)turbo_move_enum.pulse] < 0.1f);
 		no_errors();
 	}
 
