@@ -130,11 +130,11 @@ public class main_store_panel_behavior : MonoBehaviour {
 
         string t = Localization.instance.Get("item " + ((store_item_type_enum)_current_item).ToString() + " name");
         string d = Localization.instance.Get("item " + ((store_item_type_enum)_current_item).ToString() + " description");
-        string y = "[00ffff]" + t + "[-]\n" + d;
+        string text = "[00ffff]" + t + "[-]\n" + d;
         
         preview_title.text = t;
 
-        if (_tutorial_step > tutorial_arrow.Length -1) store_panel.main_menu.dialogue_panel.text = y;
+        if (_tutorial_step > tutorial_arrow.Length -1) store_panel.main_menu.dialogue_panel.text = text;
 
         string n = item.level.ToString();
         if (!item.consumable) n += "/" + item.max_level.ToString();

@@ -69,7 +69,7 @@ public class pause_panel_behavior : MonoBehaviour
 				ultralink_collected_label.text = collected.ToString() + " / " + total_count.ToString() + "\n" + Localization.instance.Get( "pause ultralink count" );
 				// If the mission has no ultralinks, total_count is 0 and the float division gives
 				// NaN instead of throwing.
-				ultralink_collected_sprite.fillAmount = (float)collected / (float)total_count;
+				ultralink_collected_sprite.fillAmount = (float)collected / total_count;
 				
 				update_daily_challenge_letters();
 				

@@ -26,7 +26,7 @@ public class preview_health_meter_behavior : MonoBehaviour {
         if (pip[pip.Length -1].gameObject.active) return;
         _fill_timer += Time.deltaTime;
         for (int i = 0; i < pip.Length; i++) {
-            if ((float)i < (_fill_timer / fill_speed)) pip[i].gameObject.active = true;
+            if (i < (_fill_timer / fill_speed)) pip[i].gameObject.active = true;
         }
     }
 }

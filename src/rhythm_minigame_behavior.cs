@@ -63,7 +63,7 @@ public class rhythm_minigame_behavior : MonoBehaviour
 		
 		// Rings speed up as they run out: at full rings the lerp gives max, and it moves toward
 		// min, since speed here is seconds to reach scale 1.
-		float current_speed = Mathf.Lerp( expand_speed.min, expand_speed.max, (float)_remaining_rings / (float)total_rings );
+		float current_speed = Mathf.Lerp( expand_speed.min, expand_speed.max, (float)_remaining_rings / total_rings );
 		expander.scale += Time.deltaTime / current_speed;
 		expander.transform.localScale = new Vector3( expander.scale, expander.scale, 1 );
 		

@@ -208,12 +208,12 @@ public class robro_minigame_behavior : MonoBehaviour
 			{
 				// The sweet spot shrinks with wins, from max at 0 wins down to min when every try
 				// is won.
-				sweet_spot_sprite.fillAmount = Mathf.Lerp( sweet_spot_size.max, sweet_spot_size.min, (float)_wins / (float)max_tries );    
+				sweet_spot_sprite.fillAmount = Mathf.Lerp( sweet_spot_size.max, sweet_spot_size.min, (float)_wins / max_tries );    
 				
 				if( _rotation <= 1f )
 				{
 					//speed up every subsequent try
-					float speed_multiplier = Mathf.Lerp( speed.min, speed.max, (float)_tries / (float)max_tries );
+					float speed_multiplier = Mathf.Lerp( speed.min, speed.max, (float)_tries / max_tries );
 					_rotation += Time.deltaTime / speed_multiplier;   //degrees per second times current frame time to get degrees for this frame
 					charge_meter.fillAmount = _rotation;
 					pitched_loop.pitch = Mathf.Lerp( 1, max_pitch, _rotation );

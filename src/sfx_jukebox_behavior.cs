@@ -40,8 +40,8 @@ public class sfx_set_class: IComparable {
 	public int CompareTo(System.Object obj) {
         if (obj == null) return 1;
 
-        sfx_set_class temp = obj as sfx_set_class;
-      return name.CompareTo (temp.name);
+        sfx_set_class other = obj as sfx_set_class;
+      return name.CompareTo (other.name);
 	}
 }
 

@@ -16,7 +16,7 @@ public class tap_vfx_behavior : MonoBehaviour {
 		gameObject.SetActiveRecursively(true);
 		foreach(UISprite s in sprite) {
 			if(randomRotation == true) {
-				s.transform.Rotate(0f, 0f, (float)(Random.Range(0, 360)));
+				s.transform.Rotate(0f, 0f, Random.Range(0, 360));
 			}
 			TweenAlpha a = s.GetComponent<TweenAlpha>();
 			if(a) {
