@@ -42,7 +42,7 @@ static class example
 			new mission_class { name = "mission 2", init_scene = "ms mission 2 init", scene = new string[] { "ms m2 rush 1", "ms m2 combat 1" }, score = new int[] { 1500, 3000 } },
 		};
 		init.tutorial_scene = new tutorial_scene_class[] {
-			new tutorial_scene_class { scene = 0, step = (tutorial_step_enum)0, tutorial_scene = "ms tutorial combat" },
+			new tutorial_scene_class { scene = 0, step = tutorial_step_enum.rush, tutorial_scene = "ms tutorial combat" },
 		};
 		init.stinger_jukebox_prefab = stinger;
 		init.amazonIAP_manager_prefab = amazon;

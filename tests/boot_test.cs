@@ -5,7 +5,7 @@ using Xunit;
 public class boot_test : engine_test
 {
 	[Fact]
-	public void job_1_boot_sets_up_the_game_and_loads_the_main_menu()
+	public void boot_sets_up_the_game_and_loads_the_main_menu()
 	{
 		globals.platform = platform_enum.android_play;
 		GoogleIAB.prices["com.game.currency.s"] = "$0.99";
@@ -44,7 +44,7 @@ public class boot_test : engine_test
 	}
 
 	[Fact]
-	public void job_2_the_expansion_file_is_loaded_when_present_and_fetched_when_missing()
+	public void the_expansion_file_is_loaded_when_present_and_fetched_when_missing()
 	{
 		string folder = Directory.CreateTempSubdirectory().FullName;
 		GooglePlayDownloader.folder = folder;
@@ -78,7 +78,7 @@ public class boot_test : engine_test
 	}
 
 	[Fact]
-	public void job_3_a_chosen_language_is_kept_and_used_on_the_next_boot()
+	public void a_chosen_language_is_kept_and_used_on_the_next_boot()
 	{
 		Localization l = scenes.localization(scenes.language("English", "language English = English"), scenes.language("French", "language French = Francais"), scenes.language("German", "language German = Deutsch"));
 		scenes.sound_master();

@@ -4,7 +4,7 @@ using Xunit;
 public class combat_test : engine_test
 {
 	[Fact]
-	public void job_7_max_moves_to_a_tapped_node_beats_the_enemy_there_and_the_section_is_won()
+	public void max_moves_to_a_tapped_node_beats_the_enemy_there_and_the_section_is_won()
 	{
 		bullet_behavior bullet = scenes.bullet_prefab(0.5f, 1);
 		enemy_behavior grunt = scenes.enemy_prefab("grunt", 2, bullet);

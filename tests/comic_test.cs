@@ -30,7 +30,7 @@ public class comic_test : engine_test
 	}
 
 	[Fact]
-	public void job_23_taps_turn_panels_and_pages_and_the_ending_comic_leads_to_the_goals_check()
+	public void taps_turn_panels_and_pages_and_the_ending_comic_leads_to_the_goals_check()
 	{
 		scenes.boot();
 		globals.set_current_mission(0);

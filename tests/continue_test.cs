@@ -20,7 +20,7 @@ public class continue_test : engine_test
 	}
 
 	[Fact]
-	public void job_13_yes_spends_a_continue_and_restarts_the_section()
+	public void yes_spends_a_continue_and_restarts_the_section()
 	{
 		continue_panel_behavior panel = defeated(2);
 		globals.mission_score = 7000;

@@ -4,7 +4,7 @@ using Xunit;
 public class daily_challenge_test : engine_test
 {
 	[Fact]
-	public void job_21_the_runs_letter_completes_the_challenge_which_pays_and_restarts_a_day_later()
+	public void the_runs_letter_completes_the_challenge_which_pays_and_restarts_a_day_later()
 	{
 		scenes.boot();
 		globals.set_tutorial_step_finished(tutorial_step_enum.health);

@@ -4,7 +4,7 @@ using Xunit;
 public class goals_test : engine_test
 {
 	[Fact]
-	public void job_19_a_finished_goal_is_collected_on_the_panel_replaced_and_fills_the_prize_bar()
+	public void a_finished_goal_is_collected_on_the_panel_replaced_and_fills_the_prize_bar()
 	{
 		scenes.boot();
 		globals.set_current_mission(0);

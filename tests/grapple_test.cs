@@ -16,7 +16,7 @@ public class grapple_test : engine_test
 	}
 
 	[Fact]
-	public void job_8_a_held_enemy_button_throws_the_turborang_and_the_M_swipe_and_tilt_win_the_grapple()
+	public void a_held_enemy_button_throws_the_turborang_and_the_M_swipe_and_tilt_win_the_grapple()
 	{
 		combat_maingame_behavior c = running(scenes.grapple_enemy_prefab("brute", 3, 2).gameObject);
 		enemy_behavior e = c.enemy[0];

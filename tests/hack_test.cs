@@ -25,7 +25,7 @@ public class hack_test : engine_test
 	}
 
 	[Fact]
-	public void job_9_steel_hacks_a_tapped_point_and_the_hackables_pay_their_coins()
+	public void steel_hacks_a_tapped_point_and_the_hackables_pay_their_coins()
 	{
 		combat_maingame_behavior c = running();
 		combat_hack_drainer_behavior drainer = null;

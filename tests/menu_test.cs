@@ -4,7 +4,7 @@ using Xunit;
 public class menu_test : engine_test
 {
 	[Fact]
-	public void job_4_the_menu_buttons_move_the_camera_along_the_paths_and_back_returns_home()
+	public void the_menu_buttons_move_the_camera_along_the_paths_and_back_returns_home()
 	{
 		scenes.boot();
 		main_menu_behavior m = scenes.main_menu();
@@ -98,7 +98,7 @@ public class test_buttons_test : engine_test
 	}
 
 	[Fact]
-	public void job_28_yes_quits_and_each_test_button_does_what_its_name_says()
+	public void yes_quits_and_each_test_button_does_what_its_name_says()
 	{
 		scenes.boot();
 		globals.using_test_buttons = true;

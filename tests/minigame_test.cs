@@ -4,7 +4,7 @@ using Xunit;
 public class minigame_test : engine_test
 {
 	[Fact]
-	public void job_29_rings_tapped_in_the_window_are_hits_twenty_end_it_and_back_loads_the_menu()
+	public void rings_tapped_in_the_window_are_hits_twenty_end_it_and_back_loads_the_menu()
 	{
 		scenes.sound_master();
 		rhythm_minigame_behavior game = null;

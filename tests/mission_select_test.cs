@@ -23,7 +23,7 @@ public class mission_select_test : engine_test
 	}
 
 	[Fact]
-	public void job_6_stars_locks_and_best_scores_show_and_a_chosen_mission_starts()
+	public void stars_locks_and_best_scores_show_and_a_chosen_mission_starts()
 	{
 		PlayerPrefs.SetInt("mission_score 0", 1500);
 		PlayerPrefs.SetInt("mission_progress 1", 40);

@@ -4,7 +4,7 @@ using Xunit;
 public class pause_test : engine_test
 {
 	[Fact]
-	public void job_14_pause_stops_time_and_shows_progress_resume_restarts_it_and_quit_returns_to_the_menu()
+	public void pause_stops_time_and_shows_progress_resume_restarts_it_and_quit_returns_to_the_menu()
 	{
 		scenes.boot();
 		globals.set_current_mission(0);

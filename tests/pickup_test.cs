@@ -23,7 +23,7 @@ public class pickup_test : engine_test
 	}
 
 	[Fact]
-	public void job_10_pickups_are_collected_or_expire_and_a_hazard_hurts_max_in_its_window()
+	public void pickups_are_collected_or_expire_and_a_hazard_hurts_max_in_its_window()
 	{
 		combat_maingame_behavior c = running(scenes.enemy_prefab("brute", 50, null).gameObject, pickup_prefab(pickup_type_enum.health, 2), pickup_prefab(pickup_type_enum.money, 30));
 		host.frames_until(() => c.pickup.Count == 2, 300);

@@ -30,7 +30,7 @@ public class results_test : engine_test
 	}
 
 	[Fact]
-	public void job_15_a_victory_tallies_the_score_flips_the_stars_pays_and_saves_the_best_score()
+	public void a_victory_tallies_the_score_flips_the_stars_pays_and_saves_the_best_score()
 	{
 		results_UI_behavior ui = results(mission_result_enum.victory, 2500);
 		int currency = globals.currency;

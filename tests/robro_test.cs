@@ -20,7 +20,7 @@ public class robro_test : engine_test
 	}
 
 	[Fact]
-	public void job_22_the_timer_readies_the_supercharge_and_a_perfect_minigame_gives_continues_and_a_shield()
+	public void the_timer_readies_the_supercharge_and_a_perfect_minigame_gives_continues_and_a_shield()
 	{
 		scenes.boot();
 		PlayerPrefs.SetInt("mission_score 0", 100);

@@ -21,7 +21,7 @@ public class rush_test : engine_test
 	}
 
 	[Fact]
-	public void job_11_the_rush_chains_pieces_collects_coins_takes_hits_and_loads_the_next_scene()
+	public void the_rush_chains_pieces_collects_coins_takes_hits_and_loads_the_next_scene()
 	{
 		rush_path_behavior blocked = scenes.piece("blocked", 3, p => p.node[1].track_blocked = new bool[] { true, false, false });
 		rush_maingame_behavior r = scenes.rush_section(4, scenes.coin_piece(5, 10, 15), hazard_piece(rush_hazard_position_enum.run_center), blocked);
@@ -54,7 +54,7 @@ public class rush_test : engine_test
 public class flight_test : engine_test
 {
 	[Fact]
-	public void job_12_the_flight_pickup_transforms_max_who_flies_collects_coins_and_lands()
+	public void the_flight_pickup_transforms_max_who_flies_collects_coins_and_lands()
 	{
 		scenes.boot();
 		globals.set_current_mission(0);

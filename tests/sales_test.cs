@@ -28,7 +28,7 @@ public class sales_test : engine_test
 	}
 
 	[Fact]
-	public void job_18_todays_sale_is_set_on_every_visit_and_a_future_one_is_notified_once()
+	public void todays_sale_is_set_on_every_visit_and_a_future_one_is_notified_once()
 	{
 		scenes.boot();
 		globals.set_tutorial_step_finished(tutorial_step_enum.results);

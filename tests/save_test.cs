@@ -5,7 +5,7 @@ using Xunit;
 public class save_test : engine_test
 {
 	[Fact]
-	public void job_30_progress_survives_a_restart_through_player_prefs()
+	public void progress_survives_a_restart_through_player_prefs()
 	{
 		string file = Path.Combine(Directory.CreateTempSubdirectory().FullName, "prefs.txt");
 		PlayerPrefs.file = file;

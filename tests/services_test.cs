@@ -4,7 +4,7 @@ using Xunit;
 public class achievements_test : engine_test
 {
 	[Fact]
-	public void job_25_progress_is_cached_while_the_service_is_down_and_sent_once_it_is_ready()
+	public void progress_is_cached_while_the_service_is_down_and_sent_once_it_is_ready()
 	{
 		scenes.boot();
 		Assert.False(gamecenter_handler.available);
@@ -52,7 +52,7 @@ public class analytics_test : engine_test
 	}
 
 	[Fact]
-	public void job_26_sessions_menu_runs_and_purchases_reach_analytics_with_their_values()
+	public void sessions_menu_runs_and_purchases_reach_analytics_with_their_values()
 	{
 		scenes.boot();
 		Assert.Equal("start YOUR_KONTAGENT_API_KEY test", Assert.Single(KontagentBinding.sessions));
@@ -87,7 +87,7 @@ public class analytics_test : engine_test
 public class terms_test : engine_test
 {
 	[Fact]
-	public void job_27_review_prompt_and_notifications_are_set_the_terms_session_follows_focus_and_about_opens_its_pages()
+	public void review_prompt_and_notifications_are_set_the_terms_session_follows_focus_and_about_opens_its_pages()
 	{
 		globals.platform = platform_enum.android_generic;
 		scenes.boot();

@@ -16,7 +16,7 @@ public class sound_test : engine_test
 	}
 
 	[Fact]
-	public void job_5_sets_play_by_name_music_fades_between_tracks_and_the_mute_toggles_persist()
+	public void sets_play_by_name_music_fades_between_tracks_and_the_mute_toggles_persist()
 	{
 		scenes.sound_master("SFX_UI_Main_Menu_Button_Selected", "SFX_UI_Dialogue_Open");
 		scenes.boot();

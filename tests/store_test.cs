@@ -33,7 +33,7 @@ public class store_test : engine_test
 	}
 
 	[Fact]
-	public void job_16_the_tutorial_leads_to_the_first_purchase_which_spends_raises_and_saves()
+	public void the_tutorial_leads_to_the_first_purchase_which_spends_raises_and_saves()
 	{
 		main_menu_behavior m = menu_with_store(1500);
 		main_store_panel_behavior store = m.store_panel.main_store_panel;
@@ -84,7 +84,7 @@ public class store_test : engine_test
 public class iap_test : engine_test
 {
 	[Fact]
-	public void job_17_a_currency_pack_is_only_added_when_the_store_was_paid()
+	public void a_currency_pack_is_only_added_when_the_store_was_paid()
 	{
 		globals.platform = platform_enum.android_play;
 		GoogleIAB.prices["com.game.currency.m"] = "$4.99";

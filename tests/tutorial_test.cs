@@ -4,7 +4,7 @@ using Xunit;
 public class tutorial_test : engine_test
 {
 	[Fact]
-	public void job_24_a_tutorial_step_shows_its_dialogue_and_arrow_ends_on_its_condition_and_is_stored()
+	public void a_tutorial_step_shows_its_dialogue_and_arrow_ends_on_its_condition_and_is_stored()
 	{
 		scenes.boot();
 		globals.tutorial_scene = new tutorial_scene_class[] { new tutorial_scene_class { scene = 0, step = tutorial_step_enum.combat_basic, tutorial_scene = "ms tutorial combat" } };

@@ -23,7 +23,7 @@ public class ultralink_test : engine_test
 	}
 
 	[Fact]
-	public void job_20_a_collected_ultralink_is_saved_and_the_vault_shows_its_code_and_the_set_code()
+	public void a_collected_ultralink_is_saved_and_the_vault_shows_its_code_and_the_set_code()
 	{
 		scenes.boot();
 		globals.set_current_mission(0);
