@@ -81,7 +81,7 @@ namespace UnityEngine
 			if (!s.enabled)
 				s.time = s.speed < 0 ? s.length : 0;
 			s.enabled = true;
-						return true;
+			return true;
 		}
 		public void CrossFade(string name) { Play(name); }
 		public void CrossFade(string name, float fade_length) { Play(name); }
@@ -160,7 +160,6 @@ namespace UnityEngine
 		public float volume = 1;
 		public float pitch = 1;
 		public bool mute;
-		public bool loop;
 		public bool playOnAwake = true;
 		public float maxDistance = 500;
 		public AudioRolloffMode rolloffMode;
@@ -170,7 +169,7 @@ namespace UnityEngine
 
 		public bool isPlaying
 		{
-			get { return _started >= 0 && clip && (loop || Time.time - _started < clip.length); }
+			get { return _started >= 0 && clip && Time.time - _started < clip.length; }
 		}
 		public void Play() { _started = Time.time; played.Add(clip); }
 		public void Stop() { _started = -1; }
@@ -180,9 +179,8 @@ namespace UnityEngine
 	public class ParticleSystem : Component
 	{
 		public float duration = 1;
-		public bool loop;
 		float _started = -1;
-		public bool isPlaying { get { return _started >= 0 && (loop || Time.time - _started < duration); } }
+		public bool isPlaying { get { return _started >= 0 && Time.time - _started < duration; } }
 		public void Play() { _started = Time.time; }
 		public void Play(bool with_children) { Play(); }
 		public void Stop() { _started = -1; }
@@ -191,19 +189,16 @@ namespace UnityEngine
 		public bool IsAlive() { return isPlaying; }
 	}
 
+	/// <summary>Draws nothing, so a colour set on it is not kept.</summary>
 	public class Material : Object
 	{
-		Dictionary<string, Color> _colors = new Dictionary<string, Color>();
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-		public void SetColor(string property, Color value) { _colors[property] = value; }
-		public Color GetColor(string property) { Color c; return _colors.TryGetValue(property, out c) ? c : Color.white; }
+		public void SetColor(string property, Color value) { }
 	}
 
 	public class Renderer : Component
 	{
 		public bool enabled = true;
 		public Material[] materials = new Material[] { new Material() };
-		public Material material { get { return materials[0]; } set { materials[0] = value; } }
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -227,18 +222,12 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 size = Vector3.one;
-		public Vector3 center;
 	}
 
 	/// <summary>Draws nothing; points map to the screen as a plain scale about the camera.</summary>
 	public class Camera : Behaviour
 	{
 		public Color backgroundColor;
-		public static Camera main
-		{
-			get { return (Camera)Object.FindObjectOfType(typeof(Camera)); }
-		}
 		public Vector3 WorldToScreenPoint(Vector3 p)
 		{
 			Vector3 local = transform.InverseTransformPoint(p);
